@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class PlayerFocalPoint : FocalPoint
+{
+    static PlayerFocalPoint instance = null;
+    public static PlayerFocalPoint Instance
+    {
+        get
+        {
+            // Found once under the CameraController object and then cached. It stays null while no
+            // controller exists, and SetOffset and ResetOffset would throw then.
+            if (instance == null && CameraController.Instance != null)
+                instance = CameraController.Instance.gameObject.GetComponentInChildren<PlayerFocalPoint>();
+            return instance;
+        }
+    }
+
+    public static Vector3 defaultOffset;
+    public static void SetOffset(Vector3 newOffset) { Instance.ShiftOffset(newOffset); }
+    public static void ResetOffset() { Instance.ShiftOffset(defaultOffset); }
+
+    public override void OnEnable()
+    {
+        // Set before registering, so every enable starts at defaultOffset with no leftover shift.
+        offset = defaultOffset;
+        base.OnEnable();
+    }
+}
