@@ -144,7 +144,7 @@ public class Platformer : CharacterControllerActor, PrefabCallbacks.IOnWillDestr
     int beatCounter;
 
 	public override void UpdateAnimator () {
-		if(animator.state == Animator.State.Idle) {
+		if(animator.state == ActorAnimator.ActorAnimatorState.Neutral) {
 			animator.t = Beat.beatLerp;
 			if(Input.GetButton("Fire")) {
                 beatCounter = 0;

@@ -1,0 +1,5 @@
+public enum CamLockType {
+	None,
+	Offset,
+	Lock
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// The scene's one instance of T, found on first use and kept until it is destroyed.
+/// </summary>
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
+	static T instance;
+
+	public static T Instance {
+		get {
+			if (instance == null) {
+				instance = FindObjectOfType<T>();
+			}
+			return instance;
+		}
+	}
+}

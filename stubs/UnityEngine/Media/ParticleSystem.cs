@@ -1,0 +1,47 @@
+// Stand-in for the Unity engine: ParticleSystem, kept as data (no particles are simulated).
+// It is "alive" while it emits (a looping system until stopped, otherwise for its duration)
+// and for one particle lifetime after that, counted on Time.time from when it started playing.
+namespace UnityEngine {
+	public class ParticleSystem : Component {
+		public float duration = 5f;
+		public float startLifetime = 5f;
+		public float startSize = 1f;
+		public bool loop = true;
+		public bool playOnAwake = true;
+		public uint randomSeed;
+		public float emissionRate = 10f;
+		float startTime = float.NaN, stopTime = float.PositiveInfinity;
+
+		public struct MinMaxCurve {
+			public float constantMax;
+			public MinMaxCurve(float constant) { constantMax = constant; }
+		}
+		// Like the engine's modules, a handle that reads and writes its system.
+		public struct EmissionModule {
+			readonly ParticleSystem system;
+			internal EmissionModule(ParticleSystem system) { this.system = system; }
+			public MinMaxCurve rate { get { return new MinMaxCurve(system.emissionRate); } set { system.emissionRate = value.constantMax; } }
+		}
+		public EmissionModule emission { get { return new EmissionModule(this); } }
+
+		// The engine starts a system with playOnAwake when its object becomes active.
+		void OnEnable() { if (playOnAwake) Play(); }
+
+		public void Play() {
+			startTime = Time.time;
+			stopTime = float.PositiveInfinity;
+		}
+		public void Stop() { if (isPlaying) stopTime = Time.time; }
+		public bool isPlaying { get { return !float.IsNaN(startTime) && Time.time < EmitEnd; } }
+
+		float EmitEnd { get { return loop ? stopTime : Mathf.Min(startTime + duration, stopTime); } }
+		bool AliveSelf { get { return !float.IsNaN(startTime) && Time.time < EmitEnd + startLifetime; } }
+		public bool IsAlive(bool withChildren = true) {
+			if (AliveSelf) return true;
+			if (withChildren)
+				foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())
+					if (p != this && p.AliveSelf) return true;
+			return false;
+		}
+	}
+}
