@@ -17,12 +17,15 @@ public class FreezeFrames : MonoBehaviour {
 			framesLeft = 0;
 		}
 		// Overlapping stuns share one hold that lasts as long as the longest.
-		if (framesLeft == 0) {
+		bool isHolding = framesLeft > 0;
+		if (!isHolding) {
 			restoreScale = Time.timeScale > 0 ? Time.timeScale : 1;
-			instance.StartCoroutine(Hold());
 		}
 		framesLeft = Mathf.Max(framesLeft, count);
 		Time.timeScale = 0;
+		if (!isHolding) {
+			instance.StartCoroutine(Hold());
+		}
 	}
 
 	static IEnumerator Hold() {

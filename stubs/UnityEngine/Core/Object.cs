@@ -29,8 +29,6 @@ namespace UnityEngine {
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, position, rotation, null, true); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, position, rotation, parent, true); }
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object { return (T)Cloner.Clone(original, null, null, parent, worldPositionStays); }
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null, true); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation, null, true); }
 
 		/// <summary>Removed at the end of the frame (or after t seconds of scaled time), with OnDisable and OnDestroy.</summary>
 		public static void Destroy(Object obj, float t = 0f) {

@@ -16,7 +16,7 @@ namespace UnityEngine {
 		static readonly List<TimedDestroy> timed = new List<TimedDestroy>();
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo[]>> methods = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
 
-		public const float frameTime = 1f / 60f;
+		internal const float frameTime = 1f / 60f;
 		public static int frameCount { get; private set; }
 
 		/// <summary>Runs that many frames of 1/60 s in the engine's order.</summary>
@@ -38,6 +38,7 @@ namespace UnityEngine {
 			Time.Reset();
 			Input.Clear();
 			PlayerPrefs.Drop();
+			Physics2DWorld.Clear();
 		}
 
 		static void Frame() {
@@ -124,7 +125,7 @@ namespace UnityEngine {
 				object[] args;
 				if (ps.Length == 0) args = null;
 				else if (hasValue && ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))) args = new[] { value };
-				else if (ps[0].HasDefaultValue && !hasValue) args = Array.ConvertAll(ps, p => p.HasDefaultValue ? p.DefaultValue : null);
+				else if (ps[0].HasDefaultValue) args = Array.ConvertAll(ps, p => p.HasDefaultValue ? p.DefaultValue : null);
 				else continue;
 				try {
 					m.Invoke(c, args);

@@ -56,7 +56,7 @@ namespace UnityEngine {
 
 		/// <summary>With worldPositionStays the world position, rotation and scale are kept; otherwise the local ones.</summary>
 		public void SetParent(Transform newParent, bool worldPositionStays = true) {
-			if (newParent == parentValue) return;
+			if (ReferenceEquals(newParent, parentValue)) return;
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			bool was = gameObject.activeInHierarchy;

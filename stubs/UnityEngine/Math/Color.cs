@@ -9,20 +9,6 @@ namespace UnityEngine {
 
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
-
-		public float this[int i] {
-			get { return i == 0 ? r : i == 1 ? g : i == 2 ? b : i == 3 ? a : throw new System.IndexOutOfRangeException("Invalid Color index"); }
-			set {
-				switch (i) {
-					case 0: r = value; break;
-					case 1: g = value; break;
-					case 2: b = value; break;
-					case 3: a = value; break;
-					default: throw new System.IndexOutOfRangeException("Invalid Color index");
-				}
-			}
-		}
 
 		public static Color Lerp(Color x, Color y, float t) {
 			t = Mathf.Clamp01(t);
@@ -43,17 +29,8 @@ namespace UnityEngine {
 			}
 		}
 
-		public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
-		public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
 		public static Color operator *(Color x, Color y) { return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
-		public static Color operator *(Color x, float f) { return new Color(x.r * f, x.g * f, x.b * f, x.a * f); }
-		public static Color operator *(float f, Color x) { return x * f; }
-		public static Color operator /(Color x, float f) { return new Color(x.r / f, x.g / f, x.b / f, x.a / f); }
-		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
-		public static bool operator !=(Color x, Color y) { return !(x == y); }
 
-		public override bool Equals(object o) { return o is Color c && this == c; }
-		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 }

@@ -3,12 +3,10 @@ namespace UnityEngine {
 	public static class Mathf {
 		public const float PI = (float)System.Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) { return System.Math.Abs(f); }
-		public static int Abs(int i) { return System.Math.Abs(i); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
@@ -25,12 +23,9 @@ namespace UnityEngine {
 		public static float Cos(float f) { return (float)System.Math.Cos(f); }
 		public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
 		public static float Floor(float f) { return (float)System.Math.Floor(f); }
-		public static float Ceil(float f) { return (float)System.Math.Ceiling(f); }
 		public static float Round(float f) { return (float)System.Math.Round(f); }
 		public static int FloorToInt(float f) { return (int)System.Math.Floor(f); }
-		public static int CeilToInt(float f) { return (int)System.Math.Ceiling(f); }
 		public static int RoundToInt(float f) { return (int)System.Math.Round(f); }
-		public static bool Approximately(float a, float b) { return Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), 1.1e-44f); }
 
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
@@ -40,18 +35,12 @@ namespace UnityEngine {
 		public static float MoveTowards(float current, float target, float maxDelta) {
 			return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
 		}
-		public static float SmoothStep(float from, float to, float t) {
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
-		}
 		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
 	}
 
 	public static class Random {
 		static System.Random rng = new System.Random();
 
-		public static void InitState(int seed) { rng = new System.Random(seed); }
 		// In 0..1 (1 itself excluded).
 		public static float value { get { return (float)rng.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (max - min) * value; }

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: the Quaternion rotation type (Euler angles in degrees, applied z, then x, then y).
-using System.Globalization;
-
 namespace UnityEngine {
 	public struct Quaternion {
 		public float x, y, z, w;
@@ -35,7 +33,6 @@ namespace UnityEngine {
 			Vector3 u = Vector3.Cross(f, r);
 			return FromAxes(r, u, f);
 		}
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
 		// From a rotation matrix given by its columns.
 		static Quaternion FromAxes(Vector3 c0, Vector3 c1, Vector3 c2) {
@@ -96,7 +93,5 @@ namespace UnityEngine {
 			Vector3 t = 2f * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
-
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 }

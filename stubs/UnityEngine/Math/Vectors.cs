@@ -18,11 +18,8 @@ namespace UnityEngine {
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
 		public static Vector2 one { get { return new Vector2(1, 1); } }
 		public static Vector2 up { get { return new Vector2(0, 1); } }
-		public static Vector2 down { get { return new Vector2(0, -1); } }
-		public static Vector2 left { get { return new Vector2(-1, 0); } }
 		public static Vector2 right { get { return new Vector2(1, 0); } }
 
-		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
 		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
 		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
@@ -84,13 +81,11 @@ namespace UnityEngine {
 		public float magnitude { get { return (float)System.Math.Sqrt(x * x + y * y + z * z); } }
 		public Vector3 normalized { get { Vector3 v = this; v.Normalize(); return v; } }
 		public void Normalize() { float m = magnitude; this = m > 1e-5f ? this / m : zero; }
-		public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
-		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
@@ -100,11 +95,6 @@ namespace UnityEngine {
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta) {
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			return m <= maxDelta || m == 0f ? target : current + d / m * maxDelta;
-		}
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed = Mathf.Infinity) {
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
 		}

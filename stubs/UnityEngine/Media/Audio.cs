@@ -1,11 +1,9 @@
 // Stand-in for the Unity engine: audio clips, sources and the listener, kept as data (no sound is played).
 namespace UnityEngine {
-	public class AudioClip {
-		public string name;
+	public class AudioClip : Object {
 		public int samples { get; private set; }
 		public int channels { get; private set; }
 		public int frequency { get; private set; }
-		public float length { get { return (float)samples / frequency; } }
 		float[] data;
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) {
@@ -28,22 +26,22 @@ namespace UnityEngine {
 		public float volume = 1f;
 		public bool loop;
 		public bool ignoreListenerVolume, ignoreListenerPause;
-		AudioClip audioClip;
+		[SerializeField] AudioClip audioClip;
 		bool playing;
 		int baseSample;
-		float baseTime;
+		double baseTime;
 
 		// Changing the clip stops the source, as in the engine.
 		public AudioClip clip { get { return audioClip; } set { audioClip = value; playing = false; baseSample = 0; } }
 		public bool isPlaying { get { Position(); return playing; } }
 		public int timeSamples {
 			get { return Position(); }
-			set { Position(); baseSample = value; baseTime = Time.unscaledTime; }
+			set { Position(); baseSample = value; baseTime = Time.unscaled; }
 		}
 
 		int Position() {
 			if (!playing || audioClip == null) return baseSample;
-			long s = baseSample + (long)System.Math.Round((double)(Time.unscaledTime - baseTime) * audioClip.frequency);
+			long s = baseSample + (long)System.Math.Round((Time.unscaled - baseTime) * audioClip.frequency);
 			if (s < audioClip.samples) return (int)s;
 			if (loop) return (int)(s % audioClip.samples);
 			playing = false;
@@ -56,7 +54,7 @@ namespace UnityEngine {
 			if (audioClip == null) return;
 			if (isPlaying) baseSample = 0;
 			playing = true;
-			baseTime = Time.unscaledTime;
+			baseTime = Time.unscaled;
 		}
 		public void Stop() {
 			playing = false;

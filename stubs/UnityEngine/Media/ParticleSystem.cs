@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: ParticleSystem, kept as data (no particles are simulated).
-// It is "alive" while it emits (a looping system until stopped, otherwise for its duration)
-// and for one particle lifetime after that, counted on Time.time from when it started playing.
+// It is "alive" while it emits (a looping system always, otherwise for its duration) and for
+// one particle lifetime after that, counted on Time.time from when it started playing.
 namespace UnityEngine {
 	public class ParticleSystem : Component {
 		public float duration = 5f;
@@ -10,7 +10,7 @@ namespace UnityEngine {
 		public bool playOnAwake = true;
 		public uint randomSeed;
 		public float emissionRate = 10f;
-		float startTime = float.NaN, stopTime = float.PositiveInfinity;
+		float startTime = float.NaN;
 
 		public struct MinMaxCurve {
 			public float constantMax;
@@ -27,15 +27,9 @@ namespace UnityEngine {
 		// The engine starts a system with playOnAwake when its object becomes active.
 		void OnEnable() { if (playOnAwake) Play(); }
 
-		public void Play() {
-			startTime = Time.time;
-			stopTime = float.PositiveInfinity;
-		}
-		public void Stop() { if (isPlaying) stopTime = Time.time; }
-		public bool isPlaying { get { return !float.IsNaN(startTime) && Time.time < EmitEnd; } }
+		public void Play() { startTime = Time.time; }
 
-		float EmitEnd { get { return loop ? stopTime : Mathf.Min(startTime + duration, stopTime); } }
-		bool AliveSelf { get { return !float.IsNaN(startTime) && Time.time < EmitEnd + startLifetime; } }
+		bool AliveSelf { get { return !float.IsNaN(startTime) && (loop || Time.time < startTime + duration + startLifetime); } }
 		public bool IsAlive(bool withChildren = true) {
 			if (AliveSelf) return true;
 			if (withChildren)

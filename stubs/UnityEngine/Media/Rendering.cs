@@ -2,10 +2,8 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public class Shader {
+	public class Shader : Object {
 		static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
-		public string name;
-		public static Shader Find(string name) { return new Shader { name = name }; }
 		// A stable id per property name.
 		public static int PropertyToID(string name) {
 			int id;
@@ -14,48 +12,55 @@ namespace UnityEngine {
 		}
 	}
 
-	// Named float and colour values, as a material or property block holds them.
-	public class ShaderValues {
-		internal Dictionary<int, float> floats = new Dictionary<int, float>();
-		internal Dictionary<int, Color> colors = new Dictionary<int, Color>();
-
-		internal void CopyFrom(ShaderValues o) {
-			floats = new Dictionary<int, float>(o.floats);
-			colors = new Dictionary<int, Color>(o.colors);
+	// Shader property values by id, as a material or a property block holds them.
+	class ShaderValues {
+		internal readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+		internal readonly Dictionary<int, Color> colors = new Dictionary<int, Color>();
+		internal void CopyTo(ShaderValues o) {
+			o.floats.Clear();
+			o.colors.Clear();
+			foreach (var p in floats) o.floats[p.Key] = p.Value;
+			foreach (var p in colors) o.colors[p.Key] = p.Value;
 		}
-		public void SetFloat(int id, float value) { floats[id] = value; }
-		public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
-		public void SetColor(int id, Color value) { colors[id] = value; }
-		public Color GetColor(int id) { Color v; return colors.TryGetValue(id, out v) ? v : default(Color); }
-		public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
-		public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
-		public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
-		public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
+		internal float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
 	}
 
-	public class MaterialPropertyBlock : ShaderValues { }
+	public class MaterialPropertyBlock {
+		internal readonly ShaderValues values = new ShaderValues();
+		public void SetFloat(int id, float value) { values.floats[id] = value; }
+		public float GetFloat(int id) { return values.GetFloat(id); }
+	}
 
-	// The engine's materials are Objects; here the values are all it keeps. A new material has a white "_Color".
-	public class Material : ShaderValues {
-		public string name;
+	// A new material has a white "_Color", as the engine's default shaders do.
+	public class Material : Object {
+		readonly ShaderValues values = new ShaderValues();
 		public Shader shader;
-		public Material(Shader shader) { this.shader = shader; SetColor("_Color", Color.white); }
-		public Material(Material source) { name = source.name; shader = source.shader; CopyFrom(source); }
+		public Material(Shader shader) {
+			this.shader = shader;
+			SetColor("_Color", Color.white);
+		}
 		public bool HasProperty(string name) {
 			int id = Shader.PropertyToID(name);
-			return floats.ContainsKey(id) || colors.ContainsKey(id);
+			return values.floats.ContainsKey(id) || values.colors.ContainsKey(id);
 		}
+		public void SetFloat(string name, float value) { values.floats[Shader.PropertyToID(name)] = value; }
+		public float GetFloat(string name) { return values.GetFloat(Shader.PropertyToID(name)); }
+		public void SetColor(string name, Color value) { values.colors[Shader.PropertyToID(name)] = value; }
+		public Color GetColor(string name) { Color c; return values.colors.TryGetValue(Shader.PropertyToID(name), out c) ? c : default(Color); }
 	}
 
 	public class Renderer : Component {
 		public bool enabled = true;
-		Material mat;
+		[SerializeField] Material mat;
 		readonly MaterialPropertyBlock block = new MaterialPropertyBlock();
 
-		// The engine gives each renderer its own material on first use; a new one when none is set.
-		public Material material { get { return mat ?? (mat = new Material((Shader)null)); } set { mat = value; } }
-		public void GetPropertyBlock(MaterialPropertyBlock dest) { dest.CopyFrom(block); }
-		public void SetPropertyBlock(MaterialPropertyBlock source) { block.CopyFrom(source); }
+		// The engine makes a material when none is set (and copies a shared one on first use; here it stays shared).
+		public Material material {
+			get { return mat ?? (mat = new Material((Shader)null)); }
+			set { mat = value; }
+		}
+		public void GetPropertyBlock(MaterialPropertyBlock dest) { block.values.CopyTo(dest.values); }
+		public void SetPropertyBlock(MaterialPropertyBlock source) { source.values.CopyTo(block.values); }
 	}
 
 	public class SpriteRenderer : Renderer {

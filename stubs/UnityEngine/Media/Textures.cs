@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: textures, render textures and sprites, kept as data (nothing is drawn).
 namespace UnityEngine {
-	public class Texture {
-		public string name;
+	public class Texture : Object {
 		public virtual int width { get; protected set; }
 		public virtual int height { get; protected set; }
 	}
@@ -31,8 +30,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Sprite {
-		public string name;
+	public class Sprite : Object {
 		public Texture2D texture;
 		public Rect rect;
 		public float pixelsPerUnit;

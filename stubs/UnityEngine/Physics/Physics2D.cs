@@ -81,6 +81,8 @@ namespace UnityEngine {
 		static readonly PairKey keys = new PairKey();
 		static Dictionary<(Collider2D, Collider2D), Pair> pairs = new Dictionary<(Collider2D, Collider2D), Pair>(keys);
 
+		internal static void Clear() { pairs.Clear(); }
+
 		// Enabled colliders on active objects, with their world boxes.
 		internal static List<Box> Gather() {
 			var list = new List<Box>();
