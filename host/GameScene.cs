@@ -121,6 +121,7 @@ public static class GameScene {
 		var gun = Prefab("Gun", typeof(Gun), typeof(SpriteRenderer));
 		var script = gun.GetComponent<Gun>();
 		script.firerate = 0.2f;
+		script.actorPush = -0.5f;
 		script.bullet = Prefab("Bullet", typeof(Rigidbody2D), typeof(Bullet), typeof(DamageBox), typeof(BoxCollider2D));
 		script.bullet.layer = 9;
 		script.bullet.GetComponent<Rigidbody2D>().gravityScale = 0;
@@ -145,6 +146,8 @@ public static class GameScene {
 		script.swish.layer = 9;
 		script.swish.GetComponent<Rigidbody2D>().isKinematic = true;
 		script.swish.GetComponent<BoxCollider2D>().isTrigger = true;
+		// Turned a quarter: size.x is its height, kept off the ground it would hit and poof on.
+		script.swish.GetComponent<BoxCollider2D>().size = new Vector2(0.75f, 1);
 		script.swish.GetComponent<DamageBox>().damage = 1;
 		script.swish.GetComponent<TimeOut>().time = 0.15f;
 		script.swish.GetComponent<MeleeHit>().poofObj = Effect("Swish Poof");

@@ -4,8 +4,16 @@ using UnityEngine;
 /// Saved values through PlayerPrefs: GameSave.Int[key] and GameSave.Float[key].
 /// </summary>
 public static class GameSave {
-	/// <summary>When true, every write is saved at once.</summary>
-	public static bool saveOnChange = true;
+	static bool isSavingOnChange = true;
+
+	/// <summary>When true, every write is saved at once; turning it back on saves the writes made meanwhile.</summary>
+	public static bool saveOnChange {
+		get { return isSavingOnChange; }
+		set {
+			if (value && !isSavingOnChange) Save();
+			isSavingOnChange = value;
+		}
+	}
 
 	public static readonly IntValues Int = new IntValues();
 	public static readonly FloatValues Float = new FloatValues();

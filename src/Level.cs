@@ -41,9 +41,10 @@ public class Level : MonoBehaviour
 
     void Awake() { tiledMap = GetComponent<TiledMap>(); }
     /// <summary>
-    /// Each enabled level restarts the shared clock.
+    /// Each enabled level restarts the shared clock and sets the camera's default offset before
+    /// its player spawns.
     /// </summary>
-    void OnEnable() { startTime = Time.time; }
+    void OnEnable() { startTime = Time.time; PlayerFocalPoint.defaultOffset = defaultCamOffset; }
 
     // ==============================
     // Level Utilities.

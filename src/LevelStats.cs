@@ -158,7 +158,7 @@ public class LevelStats:MonoBehaviour{
 		}
 		Com.IntToBools(isAced,GameSave.Int[acedStr]);
 		Com.IntToBools(isPacified,GameSave.Int[pacifiedStr]);
-		LevelProgression=GameSave.Int[levelProgressionStr];
+		levelProgression=GameSave.Int[levelProgressionStr];
 		UpdateCompletionStats();
 	}
 	public static void Save(){
@@ -171,7 +171,7 @@ public class LevelStats:MonoBehaviour{
 		}
 		GameSave.Int[acedStr]=Com.BoolsToInt(isAced);
 		GameSave.Int[pacifiedStr]=Com.BoolsToInt(isPacified);
-		GameSave.Int[levelProgressionStr]=LevelProgression;
+		GameSave.Int[levelProgressionStr]=levelProgression;
 		GameSave.saveOnChange=true;
 		UpdateCompletionStats();
 	}

@@ -9,8 +9,10 @@ public class MeleeHit : MonoBehaviour, ObjectPoolCallbacks.IOnRemovedFromPool
 	private Transform parent;
 
 	private Vector3 localPos;
+	private bool isPlaced;
 	private void Start()
 	{
+		isPlaced = true;
 		parent = transform.parent;
 		// Detached from the owner's transform; the offset below keeps it following only the
 		// owner's position.
@@ -21,16 +23,25 @@ public class MeleeHit : MonoBehaviour, ObjectPoolCallbacks.IOnRemovedFromPool
 
 	public void OnRemovedFromPool()
 	{
-		// Start runs once per instance, so pooled reuse reruns it.
-		Start();
+		// Start runs once per instance, so pooled reuse reruns it at its first step, once Melee.Swish
+		// has placed and parented it.
+		isPlaced = false;
 	}
 
 	private void FixedUpdate()
 	{
+		if (!isPlaced)
+			Start();
 		localPos += transform.up * speed * Time.fixedDeltaTime;
 
 		if (parent != null)
 			transform.position = parent.position + localPos;
+	}
+
+	private void OnTriggerEnter2D(Collider2D hit)
+	{
+		Debug.Log("DBG hit " + hit.name + " " + hit.bounds.min.y.ToString("R") + " me " + GetComponent<Collider2D>().bounds.min.y.ToString("R")+ " " + transform.lossyScale + " " + Simulation.frameCount + " " + hit.bounds.max.y.ToString("R"));
+		Poof();
 	}
 
 	private void Poof()

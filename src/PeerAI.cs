@@ -48,7 +48,7 @@ public class PeerAI : MonoBehaviour {
 					if (transform.localScale == moveScale) {
 						flip.localScale = Vector3.one;
 					} else {
-						flip.localScale = moveScale;
+						flip.localScale = new Vector3(-1f, 1f, 1f);
 					}
 				}
 			} else if (Time.time > nextFlipTime) {

@@ -15,7 +15,6 @@ public class SyncAudioSources : MonoBehaviour {
 	bool isScheduled;
 	int atSample;
 	int startSample;
-	AudioClip nextClip;
 	System.Action onDone;
 
 	public int nextIndex { get { return 1 - index; } }
@@ -37,7 +36,8 @@ public class SyncAudioSources : MonoBehaviour {
 	public void ScheduleTransition(int atSample, int startSample, AudioClip clip, System.Action onDone) {
 		this.atSample = atSample;
 		this.startSample = startSample;
-		nextClip = clip;
+		// Queued on the other source at once, as the engine's scheduled play does.
+		NextSource.clip = clip;
 		this.onDone = onDone;
 		isScheduled = true;
 		CheckTransition();
@@ -60,7 +60,6 @@ public class SyncAudioSources : MonoBehaviour {
 		// Cleared first: onDone usually schedules the next transition.
 		isScheduled = false;
 		AudioSource next = NextSource;
-		next.clip = nextClip;
 		next.volume = volume;
 		next.Play();
 		next.timeSamples = startSample + overshoot;

@@ -187,7 +187,7 @@ namespace UnityEngine {
 
 		static bool Dynamic(Rigidbody2D rb) { return rb != null && !rb.isKinematic; }
 
-		// Overlapping pairs of different bodies (touching within a skin counts for solid boxes), then
+		// Overlapping pairs of different bodies (touching counts, within a skin for solid boxes), then
 		// Enter/Stay/Exit messages from the pairs of the last step.
 		static void Contacts(List<Box> all) {
 			var now = new Dictionary<(Collider2D, Collider2D), Pair>(keys);
@@ -200,7 +200,7 @@ namespace UnityEngine {
 					bool trigger = !a.solid || !b.solid;
 					if (!trigger && !Dynamic(a.rb) && !Dynamic(b.rb))
 						continue;
-					float s = trigger ? 0f : Skin;
+					float s = trigger ? Eps : Skin;
 					if (a.x0 - b.x1 >= s || b.x0 - a.x1 >= s || a.y0 - b.y1 >= s || b.y0 - a.y1 >= s)
 						continue;
 					now[(a.c, b.c)] = new Pair { a = a.c, b = b.c, ra = a.rb, rb = b.rb, trigger = trigger, ea = a.c.epoch, eb = b.c.epoch };
