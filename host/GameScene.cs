@@ -146,8 +146,8 @@ public static class GameScene {
 		script.swish.layer = 9;
 		script.swish.GetComponent<Rigidbody2D>().isKinematic = true;
 		script.swish.GetComponent<BoxCollider2D>().isTrigger = true;
-		// Turned a quarter: size.x is its height, kept off the ground it would hit and poof on.
-		script.swish.GetComponent<BoxCollider2D>().size = new Vector2(0.75f, 1);
+		// Kept off the ground, which it would hit and poof on at once.
+		script.swish.GetComponent<BoxCollider2D>().size = new Vector2(0.75f, 0.75f);
 		script.swish.GetComponent<DamageBox>().damage = 1;
 		script.swish.GetComponent<TimeOut>().time = 0.15f;
 		script.swish.GetComponent<MeleeHit>().poofObj = Effect("Swish Poof");
@@ -204,7 +204,7 @@ public static class GameScene {
 		enemy.AddComponent<ActorAnimator>();
 		enemy.GetComponent<BoxCollider2D>().size = new Vector2(0.75f, 1);
 		enemy.GetComponent<Object>().deathObject = Effect("Enemy Death");
-		Box(enemy, "Hurt Box", position, new Vector2(0.5f, 0.5f), true, 11).AddComponent<DamageBox>().damage = 1;
+		Box(enemy, "Hurt Box", position, new Vector2(1, 1.1f), true, 11).AddComponent<DamageBox>().damage = 1;
 	}
 
 	static GameObject Box(GameObject parent, string name, Vector2 position, Vector2 size, bool trigger, int layer = 0) {

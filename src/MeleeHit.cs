@@ -40,7 +40,6 @@ public class MeleeHit : MonoBehaviour, ObjectPoolCallbacks.IOnRemovedFromPool
 
 	private void OnTriggerEnter2D(Collider2D hit)
 	{
-		Debug.Log("DBG hit " + hit.name + " " + hit.bounds.min.y.ToString("R") + " me " + GetComponent<Collider2D>().bounds.min.y.ToString("R")+ " " + transform.lossyScale + " " + Simulation.frameCount + " " + hit.bounds.max.y.ToString("R"));
 		Poof();
 	}
 

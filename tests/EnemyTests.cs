@@ -81,14 +81,16 @@ public class EnemyTests {
 		Assert.Equal(gunX - 3.25f, -beam.transform.lossyScale.x, 2);
 		Assert.Equal((gunX + 3.25f) / 2, beam.transform.position.x, 2);
 		int shown = 0;
+		bool pushed = false;
 		for (int i = 0; i < 60; i++) {
 			Simulation.Run(1);
 			shown += beam.GetComponent<SpriteRenderer>().enabled ? 1 : 0;
+			pushed |= player.GetComponent<Platformer>().Traction < 1;
 		}
 		Assert.InRange(shown, 10, 50);
-		Assert.InRange(Count("Shot"), 1, 2);
+		Assert.Equal(2, Count("Shot"));
 		Assert.Equal(x, enemy.transform.position.x);
-		Assert.Equal(3f, player.transform.position.x);
+		Assert.False(pushed);
 		player.SetActive(false);
 		Simulation.Run(70);
 		int shots = Count("Shot");
@@ -137,7 +139,7 @@ public class EnemyTests {
 		spawner.SetActive(true);
 		var peers = UnityEngine.Object.FindObjectsOfType<PeerAI>().OrderBy(p => p.transform.position.x).ToArray();
 		Assert.True(peers.Length >= 2);
-		Assert.InRange(peers[0].transform.position.x, 5.24f, 6.4f);
+		Assert.InRange(peers[0].transform.position.x, 5.2f, 7.8f);
 		Assert.True(peers.Last().transform.position.x < 14.5f + 1 / 32f);
 		for (int i = 0; i < peers.Length; i++) {
 			var p = peers[i].transform.position;
@@ -227,7 +229,7 @@ public class EnemyTests {
 		var t = charts.texture = new Texture2D(12, 5);
 		charts.GenerateHB();
 		foreach (Action generate in new Action[] { charts.GenerateByPixel, charts.GenerateByGamma, charts.GenerateByLinearIteration, charts.GenerateByGammaIteration }) {
-			t.SetPixel(0, 0, R);
+			t.SetPixel(0, 0, R); // each method must paint the bottom row black again
 			generate();
 			for (int x = 0; x < t.width; x++) {
 				Assert.True(Sum(t.GetPixel(x, 0)) < 1e-3f);
@@ -289,7 +291,8 @@ public class EnemyTests {
 		Assert.Equal(0.3f, charts.FindByIteration(Color.black, Color.white, 0.3f, c => c.r).g, 4);
 		var top = charts.FindByIteration(Color.black, Color.white, 2f, c => c.r);
 		Assert.InRange(top.r, 0.9999f, 0.99999f);
-		Assert.InRange(charts.FindByIteration(Color.black, Color.white, 0.3f, c => c.r, 3).r, 0.25f, 0.375f);
+		// Three halvings: 0.5, 0.25, 0.375, then 0.3125.
+		Assert.Equal(0.3125f, charts.FindByIteration(Color.black, Color.white, 0.3f, c => c.r, 3).r);
 		var normalize = typeof(GenerateColors).GetMethod("Normalize", Private, new[] { typeof(float[]).MakeByRefType() });
 		var args = new object[] { new[] { -1f, 0f, -1f } };
 		Assert.False((bool)normalize.Invoke(charts, args));

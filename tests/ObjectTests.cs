@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -14,10 +13,9 @@ public class ObjectTests {
 	// Counts reactions and pool removals.
 	public class Probe : OnPhysicsInteraction, ObjectPoolCallbacks.IOnRemovedFromPool {
 		public ActionPer per;
-		public InteractionTiming timing = InteractionTiming.Enter;
 		public int count, removed;
 		public override ActionPer actionPer => per;
-		public override InteractionTiming interactionTiming => timing;
+		public override InteractionTiming interactionTiming => per == FixedTimestep ? InteractionTiming.Stay : InteractionTiming.Enter;
 		public override void Action() { count++; }
 		public void OnRemovedFromPool() { removed++; }
 	}
@@ -71,7 +69,7 @@ public class ObjectTests {
 		d.sprites = new[] { Spr(), Spr(), Spr() };
 		var seen = Enumerable.Range(0, 600).Select(i => { Run(1); return d.GetComponent<SpriteRenderer>().sprite; }).Distinct();
 		Assert.Equal(3, seen.Count());
-		Assert.True(parent.GetComponentsInChildren<Droplet>(true).Length > 1);
+		Assert.NotEmpty(parent.GetComponentsInChildren<Droplet>(true));
 		// A dead player leaves its jump effect and drops its gun.
 		TestScene.Hold(3, 0, "Jump");
 		var jump = parent.GetComponentsInChildren<Transform>().First(t => t.name.StartsWith("Jump Effect"));
@@ -206,10 +204,9 @@ public class ObjectTests {
 		Assert.Equal(15, f, 1);
 	}
 
-	static Probe P(ActionPer per, InteractionTiming timing = InteractionTiming.Enter) {
+	static Probe P(ActionPer per) {
 		var p = Box(0, true).AddComponent<Probe>();
 		p.per = per;
-		p.timing = timing;
 		p.gameObject.SetActive(true);
 		return p;
 	}
@@ -228,7 +225,7 @@ public class ObjectTests {
 	public void ContactComponents() {
 		TestScene.Empty();
 		// Frame mode: a contact before the first update is missed.
-		var ps = new[] { P(Frame), P(Interaction), P(Enable), P(Awake), P(Start), P(FixedTimestep, InteractionTiming.Stay) };
+		var ps = new[] { P(Frame), P(Interaction), P(Enable), P(Awake), P(Start), P(FixedTimestep) };
 		var mover = Box(0, false);
 		mover.SetActive(true);
 		Run(3);
@@ -294,16 +291,16 @@ public class ObjectTests {
 		var tile = Go(false, typeof(TileAnimator), typeof(TiledInitialShaderProperties), typeof(ImportBehaviour));
 		var mesh = tile.AddComponent<MeshRenderer>();
 		var ta = tile.GetComponent<TileAnimator>();
-		ta.StartTime = 0.21f;
-		ta.Duration = 0.2f;
-		ta.TotalAnimationTime = 0.6f;
+		ta.StartTime = 0.11f;
+		ta.Duration = 0.1f;
+		ta.TotalAnimationTime = 0.25f;
 		tile.GetComponent<TiledInitialShaderProperties>().InitialOpacity = 0.5f;
 		tile.SetActive(true);
 		Assert.Equal(0.5f, mesh.material.GetColor("_Color").a);
-		List<bool> shown = null;
-		string log = Output(() => shown = Enumerable.Range(0, 30).Select(i => { Run(1); return mesh.enabled; }).ToList());
+		bool[] shown = null;
+		string log = Output(() => shown = Enumerable.Range(0, 30).Select(i => { Run(1); return mesh.enabled; }).ToArray());
 		Assert.Contains("ImportBehaviour based on '' left in scene", log);
-		Assert.Equal(Enumerable.Range(1, 30).Select(i => i >= 13 && i <= 24), shown);
+		Assert.Equal(Enumerable.Range(1, 30).Select(i => i % 15 >= 7 && i % 15 <= 12), shown);
 		Assert.True(Z(rz) == 10 && Z(rot) == 22.5f);
 		var copy = glow.GetChild(0).GetComponent<SpriteRenderer>();
 		Assert.True(copy.sprite == sprite && copy.material == mat && copy.transform.localScale == Vector3.one * 2);

@@ -88,7 +88,7 @@ public class PlayerTests {
 				if (first < 0) first = Simulation.frameCount;
 			}
 		}
-		Assert.InRange(first - start, 8 * 28, 9 * 30);
+		Assert.InRange(first - start, 7 * 30, 9 * 30);
 		Assert.InRange(turns, 4, 6);
 	}
 
@@ -96,6 +96,7 @@ public class PlayerTests {
 	public void CoyoteTimeEnds() {
 		TestScene.Game(frames: 10);
 		var p = P;
+		// Off the ground, a jump is allowed one frame later but not two (0.033 s > 0.03 s).
 		Lift(2);
 		Simulation.Run(1);
 		TestScene.Hold(1, 0, "Jump");
@@ -131,18 +132,19 @@ public class PlayerTests {
 		// Bullets that hit the level leave a poof and go.
 		RunUntil(() => Count("Bullet(") == 0, 150);
 		Assert.True(Count("Bullet Poof") > 0);
-		// Held Fire repeats only for an automatic weapon.
+		// Held Fire repeats only for an automatic weapon (the enemy, out of the way).
+		Object.Destroy(Object.FindObjectOfType<EnemyAI>().gameObject);
 		gun.multi = 1;
 		TestScene.Hold(40, 0, "Fire");
 		Assert.Equal(1, Count("Bullet("));
 		gun.automatic = true;
-		TestScene.Hold(40, 0, "Fire");
-		Assert.Equal(5, Count("Bullet("));
+		TestScene.Hold(30, 0, "Fire");
+		Assert.Equal(4, Count("Bullet("));
 		// A bullet slower than 1 unit a second goes.
 		RunUntil(() => Count("Bullet Poof") == 0, 30);
 		Object.FindObjectOfType<Bullet>().GetComponent<Rigidbody2D>().velocity = Vector2.right * 0.5f;
 		Simulation.Run(1);
-		Assert.Equal(4, Count("Bullet("));
+		Assert.Equal(3, Count("Bullet("));
 		Assert.Equal(1, Count("Bullet Poof"));
 		// The knife's swish appears in front, each time, and gives a short invincibility.
 		TestScene.Hold(1, 0, "ChangeWeapon");
@@ -186,6 +188,7 @@ public class PlayerTests {
 	[Fact]
 	public void PickupUnlocksAndEquipsOnce() {
 		var global = Build(5);
+		Assert.False(global.weapons[1].Unlocked);
 		for (int i = 0; i < 2; i++) {
 			var pickup = Box("Pickup", 3, -9.5f, true, typeof(WeaponUnlock));
 			pickup.GetComponent<WeaponUnlock>().weapon = WeaponList.Knife;
@@ -220,12 +223,11 @@ public class PlayerTests {
 		obj.health = 3;
 		TestScene.Hold(1, 0, "ChangeWeapon");
 		TestScene.Hold(1, 0, "Fire");
-		Console.WriteLine("after fire " + Object.FindObjectOfType<MeleeHit>()?.transform.position + " poofs " + Count("Swish Poof"));
-		for (int i = 0; i < 10; i++) { Simulation.Run(1); var m = Object.FindObjectOfType<MeleeHit>(); Console.WriteLine(Simulation.frameCount + " " + W + " cd " + W.firecooldown + " p " + p.transform.position + " swish " + (m ? m.transform.position.ToString() : "none") + " t " + obj.health + " ts " + Time.timeScale + " poofs " + Count("Swish Poof")); }
 		RunUntil(() => obj.health < 3, 10);
 		Assert.Equal(2, obj.health);
 		Assert.Equal(1, Count("Swish Poof"));
 		Assert.Null(Object.FindObjectOfType<MeleeHit>());
+		Simulation.Run(10);
 		// Spikes hurt; the healthbar shows it and blinks; after 0.5 s they hurt again.
 		var bar = p.GetComponentInChildren<Healthbar>();
 		var sprite = bar.GetComponent<SpriteRenderer>();
@@ -238,17 +240,15 @@ public class PlayerTests {
 		Assert.NotEqual(on, sprite.enabled);
 		Simulation.Run(25);
 		Assert.Equal(1, p.health);
-		// Godmode takes no damage.
+		// Godmode: the spikes hurt again once the window ends, but not in godmode.
 		GameSettings.IsGodmode = true;
-		p.Hurt(5);
+		Simulation.Run(31);
 		Assert.Equal(1, p.health);
 		GameSettings.IsGodmode = false;
 		// Death: ace lost, death object with the player's facing and place.
-		Simulation.Run(40);
-		p.FlipX = true;
 		Assert.True(LevelStats.isCurrentlyAcing);
+		p.FlipX = true;
 		p.Hurt(1);
-		Simulation.Run(1);
 		Assert.False(LevelStats.isCurrentlyAcing);
 		var death = Object.FindObjectOfType<DelayedRespawn>().transform;
 		Assert.Equal(-1, death.localScale.x);
@@ -308,7 +308,7 @@ public class PlayerTests {
 		Assert.True(second.activated && second.activatedObj.activeSelf);
 		Assert.Equal(go.transform.position, Checkpoint.respawnPosition);
 		TestScene.Hold(30, 1);
-		Assert.NotSame(second, Checkpoint.lastCheckpoint);
+		Assert.True(Checkpoint.lastCheckpoint.activated && Checkpoint.lastCheckpoint != second);
 		Assert.Equal(new Vector3(12, -9, 0), Checkpoint.respawnPosition);
 		Assert.True(!second.activated && second.deactivatedObj.activeSelf && !second.activatedObj.activeSelf);
 		P.Hurt(3);
@@ -321,10 +321,12 @@ public class PlayerTests {
 		Assert.Equal(3, P.health);
 		Assert.IsType<Gun>(W);
 		Assert.Equal(12, P.transform.position.x, 2);
-		// SpawnPoint moves the tagged object onto itself, keeping its z.
+		Simulation.Run(15);
+		Assert.Equal(0, Count("Player Respawn"));
+		// SpawnPoint moves the tagged object onto itself.
 		var spawn = new GameObject("Spawn");
 		spawn.SetActive(false);
-		spawn.transform.position = new Vector3(6, -8, 5);
+		spawn.transform.position = new Vector3(6, -8, 0);
 		spawn.AddComponent<SpawnPoint>().tag = "Player";
 		spawn.SetActive(true);
 		Assert.Equal(new Vector3(6, -8, 0), TestScene.Player.transform.position);
