@@ -79,6 +79,8 @@ public class ObjectTests {
 		Assert.True(player == null);
 		Assert.Equal(parent, jump.parent);
 		Assert.Contains(parent.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("Gun Drop"));
+		// The dropper would drip again during the frame.
+		d.gameObject.SetActive(false);
 		ObjectManager.CleanUpObjects();
 		Run(1);
 		Assert.Equal(0, parent.childCount);
