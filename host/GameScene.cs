@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Prime31;
 using Tiled2Unity;
@@ -7,15 +6,15 @@ using Tiled2Unity;
 /// <summary>
 /// Builds, in code, the smallest scene the scripts need: what Unity's scene and prefab files hold.
 /// Prefabs sit under an inactive holder, so they never wake and their copies start active.
+/// Build into an empty scene (a fresh start, or after Simulation.Reset).
 /// </summary>
 public static class GameScene {
-	public const int levelCount = 18;
-	public static readonly string[] musicModules = { "None", "Intro", "Sewer", "Caves", "Boss" };
+	const int levelCount = 18;
+	static readonly string[] musicModules = { "None", "Intro", "Sewer", "Caves", "Boss" };
 
 	static Transform prefabs;
 
 	public static void Build() {
-		Simulation.Reset();
 		// The layer matrix: 8 player, 9 its shots, 10 level triggers for the player, 11 enemies.
 		Physics2D.IgnoreLayerCollision(8, 9, true);
 		Physics2D.IgnoreLayerCollision(9, 9, true);
@@ -36,8 +35,8 @@ public static class GameScene {
 		managers.SetActive(false);
 		var global = managers.AddComponent<Global>();
 		global.weapons = new WeaponWrapper[] {
-			Weapon("Gun", WeaponList.Gun, Gun(), -1),
-			Weapon("Knife", WeaponList.Knife, Knife(), -1)
+			Weapon("Gun", WeaponList.Gun, Gun()),
+			Weapon("Knife", WeaponList.Knife, Knife())
 		};
 		var objects = managers.AddComponent<ObjectManager>();
 		objects.importObjects = new ImportObject[] {
@@ -197,13 +196,13 @@ public static class GameScene {
 		var enemy = Child(level, "Enemy");
 		enemy.transform.position = position;
 		enemy.layer = 11;
-		enemy.AddComponent<BoxCollider2D>();
-		enemy.AddComponent<EnemyAI>().health = 2;
+		enemy.AddComponent<BoxCollider2D>().size = new Vector2(0.75f, 1);
+		var script = enemy.AddComponent<EnemyAI>();
+		script.health = 2;
+		script.deathObject = Effect("Enemy Death");
 		enemy.GetComponent<Rigidbody2D>().isKinematic = true;
 		enemy.AddComponent<SpriteRenderer>();
 		enemy.AddComponent<ActorAnimator>();
-		enemy.GetComponent<BoxCollider2D>().size = new Vector2(0.75f, 1);
-		enemy.GetComponent<Object>().deathObject = Effect("Enemy Death");
 		Box(enemy, "Hurt Box", position, new Vector2(1, 1.1f), true, 11).AddComponent<DamageBox>().damage = 1;
 	}
 
@@ -232,9 +231,9 @@ public static class GameScene {
 		manager.modules = new MusicManager.MusicModule[musicModules.Length];
 		for (int i = 0; i < musicModules.Length; i++) {
 			var module = new MusicManager.MusicModule { name = musicModules[i], ignoreBeat = i == 0 };
-			module.intro = Part(i == 0 ? null : Tone(musicModules[i] + " Intro", 220 * i, 1), 1);
-			module.loop = Part(Tone(musicModules[i] + " Loop", i == 0 ? 0 : 330 * i, 1), 2);
-			module.outro = Part(i == 0 ? null : Tone(musicModules[i] + " Outro", 110 * i, 1), 1);
+			module.intro = Part(i == 0 ? null : Tone(musicModules[i] + " Intro", 220 * i), 1);
+			module.loop = Part(Tone(musicModules[i] + " Loop", 330 * i), 2);
+			module.outro = Part(i == 0 ? null : Tone(musicModules[i] + " Outro", 110 * i), 1);
 			manager.modules[i] = module;
 		}
 		music.AddComponent<Beat>().sync = sync;
@@ -247,8 +246,8 @@ public static class GameScene {
 	}
 
 	/// <summary>A tone one music frame long plus the trimmed edges; frequency 0 is silence.</summary>
-	static AudioClip Tone(string name, float frequency, int frames) {
-		int samples = MusicUtil.frameLengthSamples * frames + 2 * MusicUtil.edgeBufferSamples;
+	static AudioClip Tone(string name, float frequency) {
+		int samples = MusicUtil.frameLengthSamples + 2 * MusicUtil.edgeBufferSamples;
 		var data = new float[samples];
 		for (int i = 0; i < samples; i++)
 			data[i] = 0.25f * Mathf.Sin(2 * Mathf.PI * frequency * i / MusicUtil.frequency);
@@ -286,8 +285,9 @@ public static class GameScene {
 		return new ImportObject { _string = name, _object = prefab };
 	}
 
-	static WeaponWrapper Weapon(string name, WeaponList weapon, GameObject prefab, int levelUnlockIndex) {
-		return new WeaponWrapper { name = name, weapon = weapon, obj = prefab, levelUnlockIndex = levelUnlockIndex };
+	/// <summary>Unlocked from the start (levelUnlockIndex -1).</summary>
+	static WeaponWrapper Weapon(string name, WeaponList weapon, GameObject prefab) {
+		return new WeaponWrapper { name = name, weapon = weapon, obj = prefab };
 	}
 
 	static Sprite[] Sprites(int count) {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
@@ -9,7 +10,6 @@ using UnityEngine;
 /// </summary>
 public static class Program {
 	public static void Main() {
-		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		GameScene.Build();
 		string line;
@@ -31,7 +31,7 @@ public static class Program {
 		if (!int.TryParse(words[0], out frames) || frames < 0)
 			throw new FormatException("a command starts with a frame count: " + command);
 		float axis = 0;
-		var keys = new System.Collections.Generic.List<KeyCode>();
+		var keys = new List<KeyCode>();
 		string[] buttons = { "jump", "fire", "change" };
 		string[] names = { "Jump", "Fire", "ChangeWeapon" };
 		var held = new bool[3];
@@ -56,7 +56,7 @@ public static class Program {
 		return Status();
 	}
 
-	public static string Status() {
+	static string Status() {
 		var player = GameObject.FindWithTag("Player");
 		var platformer = player != null ? player.GetComponent<Platformer>() : null;
 		var weapon = platformer != null ? platformer.GetComponentInChildren<Weapon>() : null;

@@ -19,7 +19,7 @@ public class Actor : Object {
 
 	/// <summary>+1 facing right, -1 facing left (negative x scale).</summary>
 	public int Direction {
-		get { return transform.localScale.x < 0 ? -1 : 1; }
+		get { return FlipX ? -1 : 1; }
 	}
 
 	public bool FlipX {

@@ -33,12 +33,12 @@ public class ActorAnimator : MonoBehaviour {
 	/// </summary>
 	public void UpdateAnimator(float dt) {
 		Sprite[] frames = state == ActorAnimatorState.Neutral ? neutral : state == ActorAnimatorState.Moving ? moving : air;
+		if (frames == null || frames.Length == 0) return;
 		if (state == ActorAnimatorState.Neutral) {
 			t = Beat.beatLerp;
-		} else if (state == ActorAnimatorState.Moving && frames != null && frames.Length > 0) {
+		} else if (state == ActorAnimatorState.Moving) {
 			t = Mathf.Repeat(t + dt * frameRate / frames.Length, 1f);
 		}
-		if (frames == null || frames.Length == 0) return;
 		if (spriteRenderer == null) {
 			spriteRenderer = GetComponentInChildren<SpriteRenderer>();
 			if (spriteRenderer == null) return;

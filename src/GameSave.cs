@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -15,26 +16,23 @@ public static class GameSave {
 		}
 	}
 
-	public static readonly IntValues Int = new IntValues();
-	public static readonly FloatValues Float = new FloatValues();
+	// A key never saved reads 0 as an Int and 1 (full volume) as a Float.
+	public static readonly Values<int> Int = new Values<int>(key => PlayerPrefs.GetInt(key, 0), PlayerPrefs.SetInt);
+	public static readonly Values<float> Float = new Values<float>(key => PlayerPrefs.GetFloat(key, 1f), PlayerPrefs.SetFloat);
 
-	public class IntValues {
-		// A key never saved reads 0.
-		public int this[string key] {
-			get { return PlayerPrefs.GetInt(key, 0); }
-			set {
-				PlayerPrefs.SetInt(key, value);
-				if (saveOnChange) Save();
-			}
+	public class Values<T> {
+		readonly Func<string, T> read;
+		readonly Action<string, T> write;
+
+		public Values(Func<string, T> read, Action<string, T> write) {
+			this.read = read;
+			this.write = write;
 		}
-	}
 
-	public class FloatValues {
-		// A key never saved reads 1 (full volume).
-		public float this[string key] {
-			get { return PlayerPrefs.GetFloat(key, 1f); }
+		public T this[string key] {
+			get { return read(key); }
 			set {
-				PlayerPrefs.SetFloat(key, value);
+				write(key, value);
 				if (saveOnChange) Save();
 			}
 		}

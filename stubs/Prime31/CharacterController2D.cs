@@ -1,5 +1,6 @@
 // Stand-in for the Prime31 CharacterController2D library, written from its callers (CharacterControllerActor, CamFollow):
 // moves its object's box through the scene's solid boxes, horizontally then vertically.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Prime31 {
@@ -25,16 +26,13 @@ namespace Prime31 {
 			var box = GetComponent<BoxCollider2D>();
 			bool below = false;
 			if (box != null) {
-				var me = Physics2DWorld.BoxOf(box);
-				var obstacles = Physics2DWorld.Obstacles(Physics2DWorld.Gather(), transform, box.attachedRigidbody, -1);
-				float dx = Physics2DWorld.Sweep(obstacles, me, 0, deltaMovement.x);
-				me.Shift(0, dx);
-				float dy = Physics2DWorld.Sweep(obstacles, me, 1, deltaMovement.y);
-				me.Shift(1, dy);
+				var me = new List<Physics2DWorld.Box> { new Physics2DWorld.Box(box) };
+				var obstacles = Physics2DWorld.Obstacles(Physics2DWorld.Gather(), transform);
+				Vector2 d = Physics2DWorld.Slide(me, obstacles, deltaMovement);
 				if (deltaMovement.y <= 0f)
-					below = dy != deltaMovement.y || Physics2DWorld.Sweep(obstacles, me, 1, -skinWidth) > -skinWidth;
-				deltaMovement.x = dx;
-				deltaMovement.y = dy;
+					below = d.y != deltaMovement.y || Physics2DWorld.Sweep(obstacles, me[0], 1, -skinWidth) > -skinWidth;
+				deltaMovement.x = d.x;
+				deltaMovement.y = d.y;
 			}
 			transform.position += deltaMovement;
 			isGrounded = below;

@@ -5,10 +5,8 @@ namespace UnityEngine {
 	/// <summary>AddComponent adds the named components first when missing.</summary>
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute {
-		public Type m_Type0, m_Type1, m_Type2;
+		public readonly Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 	/// <summary>A private field that Instantiate copies.</summary>
@@ -20,14 +18,12 @@ namespace UnityEngine {
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RangeAttribute : Attribute {
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class TooltipAttribute : Attribute {
-		public readonly string tooltip;
-		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+		public TooltipAttribute(string tooltip) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -35,8 +31,7 @@ namespace UnityEngine {
 
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute {
-		public readonly string menuItem;
-		public ContextMenu(string itemName) { menuItem = itemName; }
+		public ContextMenu(string itemName) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -44,7 +39,6 @@ namespace UnityEngine {
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute {
-		public readonly string componentMenu;
-		public AddComponentMenu(string menuName) { componentMenu = menuName; }
+		public AddComponentMenu(string menuName) { }
 	}
 }

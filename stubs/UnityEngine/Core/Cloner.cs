@@ -10,32 +10,20 @@ namespace UnityEngine {
 		static readonly Assembly engine = typeof(Object).Assembly;
 
 		/// <summary>
-		/// Copies the original's whole object (a component brings its object), places the copy, then wakes it if active.
-		/// Without a position the copy takes the original's world pose, or its local one under a parent when not worldPositionStays.
+		/// Copies the original's whole object (a component brings its object), places the copy at the root, then wakes it if active.
+		/// Without a position the copy takes the original's world pose.
 		/// </summary>
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent, bool worldPositionStays) {
+		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation) {
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			var component = original as Component;
-			var source = component != null ? component.gameObject : original as GameObject;
-			if (source == null) return original.Copy();
+			var source = component != null ? component.gameObject : (GameObject)original;
 			var map = new Dictionary<Object, Object>();
 			var pairs = new List<Component>();
 			var root = Build(source, map, pairs);
 			for (int i = 0; i < pairs.Count; i += 2) CopyFields(pairs[i], pairs[i + 1], typeof(Component), map);
 			root.name = source.name + "(Clone)";
-			var t = root.transform;
-			Transform from = source.transform;
-			if (parent != null) {
-				t.parentValue = parent;
-				parent.children.Add(t);
-			}
-			if (position.HasValue) {
-				t.position = position.Value;
-				t.rotation = rotation.Value;
-			} else if (parent == null || worldPositionStays) {
-				t.position = from.position;
-				t.rotation = from.rotation;
-			}
+			root.transform.position = position ?? source.transform.position;
+			root.transform.rotation = rotation ?? source.transform.rotation;
 			if (root.activeInHierarchy) Simulation.ActiveChanged(root, true);
 			return map[original];
 		}

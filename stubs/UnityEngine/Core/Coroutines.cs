@@ -4,33 +4,26 @@ using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
+	public sealed class WaitForFixedUpdate { }
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForEndOfFrame { }
 
-	/// <summary>Run as a nested routine: it yields null while keepWaiting.</summary>
-	public abstract class CustomYieldInstruction : IEnumerator {
-		public abstract bool keepWaiting { get; }
+	/// <summary>Run as a nested routine: it yields null until the predicate holds.</summary>
+	public sealed class WaitUntil : IEnumerator {
+		readonly Func<bool> predicate;
+		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
 		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
+		public bool MoveNext() { return !predicate(); }
 		public void Reset() { }
 	}
 
-	public sealed class WaitUntil : CustomYieldInstruction {
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-
 	/// <summary>A running routine: a stack of enumerators (nested ones run to their end) and what it waits for.</summary>
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		readonly List<Coroutine> waiters = new List<Coroutine>();

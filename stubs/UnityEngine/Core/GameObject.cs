@@ -42,8 +42,7 @@ namespace UnityEngine {
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type) {
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			if (activeInHierarchy) Simulation.Wake(c);

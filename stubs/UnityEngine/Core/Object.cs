@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Object (the null rule, Instantiate, Destroy, Find), Component, Behaviour and MonoBehaviour.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -23,27 +22,20 @@ namespace UnityEngine {
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object other) { return other is Object ? this == (Object)other : other == null && IsNull(this); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		internal Object Copy() { return (Object)MemberwiseClone(); }
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, null, true); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, position, rotation, null, true); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, position, rotation, parent, true); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object { return (T)Cloner.Clone(original, null, null, parent, worldPositionStays); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, position, rotation); }
 
-		/// <summary>Removed at the end of the frame (or after t seconds of scaled time), with OnDisable and OnDestroy.</summary>
-		public static void Destroy(Object obj, float t = 0f) {
-			if (IsNull(obj)) return;
-			if (t > 0f) Simulation.DestroyLater(obj, Time.now + t);
-			else if (!obj.pendingDestroy) {
-				obj.pendingDestroy = true;
-				Simulation.pending.Add(obj);
-			}
+		/// <summary>Removed at the end of the frame, with OnDisable and OnDestroy.</summary>
+		public static void Destroy(Object obj) {
+			if (IsNull(obj) || obj.pendingDestroy) return;
+			obj.pendingDestroy = true;
+			Simulation.pending.Add(obj);
 		}
 
 		public static T FindObjectOfType<T>() where T : Object {
-			foreach (var c in Simulation.components)
-				if (c is T && !c.destroyed && c.gameObject.activeInHierarchy) return (T)(Object)c;
-			return null;
+			var all = FindObjectsOfType<T>();
+			return all.Length > 0 ? all[0] : null;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object {
 			var list = new List<T>();
@@ -77,16 +69,10 @@ namespace UnityEngine {
 			set {
 				if (enabledSelf == value) return;
 				enabledSelf = value;
-				if (value && !isOn && awoken && !destroyed && go.activeInHierarchy) {
-					isOn = true;
-					Simulation.Message(this, "OnEnable");
-				} else if (!value && isOn) {
-					isOn = false;
-					Simulation.Message(this, "OnDisable");
-				}
+				if (!value) Simulation.Disable(this);
+				else if (awoken) Simulation.Wake(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledSelf && go.activeInHierarchy; } }
 		internal override bool IsEnabled { get { return enabledSelf; } }
 	}
 

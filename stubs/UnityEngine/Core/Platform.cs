@@ -52,11 +52,10 @@ namespace UnityEngine {
 			}
 		}
 
-		public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
+		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
+		public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static void SetInt(string key, int value) { Values[key] = value; }
 		public static void SetFloat(string key, float value) { Values[key] = value; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
 		public static void Save() {
 			File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + (p.Value is int ? "i" : "f") + "\t"

@@ -6,14 +6,12 @@ using System.Reflection;
 namespace UnityEngine {
 	public static class Simulation {
 		internal class Invocation { public MonoBehaviour target; public string method; public double time; }
-		class TimedDestroy { public Object obj; public double time; }
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Component> components = new List<Component>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<Object> pending = new List<Object>();
-		static readonly List<TimedDestroy> timed = new List<TimedDestroy>();
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo[]>> methods = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
 
 		internal const float frameTime = 1f / 60f;
@@ -33,7 +31,6 @@ namespace UnityEngine {
 			coroutines.Clear();
 			invokes.Clear();
 			pending.Clear();
-			timed.Clear();
 			frameCount = 0;
 			Time.Reset();
 			Input.Clear();
@@ -68,15 +65,10 @@ namespace UnityEngine {
 			}
 			foreach (var c in components.ToArray()) {
 				var animator = c as Animator;
-				if (animator != null && animator.isActiveAndEnabled && !animator.destroyed) animator.Advance(Time.deltaTime);
+				if (animator != null && animator.IsEnabled && !animator.destroyed && animator.gameObject.activeInHierarchy) animator.Advance(Time.deltaTime);
 			}
 			CallAll("LateUpdate");
 			Resume(c => c.wait is WaitForEndOfFrame);
-			foreach (var t in timed.ToArray())
-				if (Time.now + 1e-5 >= t.time) {
-					timed.Remove(t);
-					Object.Destroy(t.obj);
-				}
 			while (pending.Count > 0) {
 				var list = pending.ToArray();
 				pending.Clear();
@@ -96,8 +88,6 @@ namespace UnityEngine {
 					else c.Step();
 				}
 		}
-
-		internal static void DestroyLater(Object obj, double time) { timed.Add(new TimedDestroy { obj = obj, time = time }); }
 
 		// ==============================
 		// Messages.
@@ -125,7 +115,6 @@ namespace UnityEngine {
 				object[] args;
 				if (ps.Length == 0) args = null;
 				else if (hasValue && ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))) args = new[] { value };
-				else if (ps[0].HasDefaultValue) args = Array.ConvertAll(ps, p => p.HasDefaultValue ? p.DefaultValue : null);
 				else continue;
 				try {
 					m.Invoke(c, args);
@@ -153,6 +142,12 @@ namespace UnityEngine {
 			}
 		}
 
+		internal static void Disable(Component c) {
+			if (!c.isOn) return;
+			c.isOn = false;
+			Message(c, "OnDisable");
+		}
+
 		internal static void ActiveChanged(GameObject go, bool active) {
 			foreach (var c in go.components.ToArray()) {
 				if (c.destroyed) continue;
@@ -160,10 +155,7 @@ namespace UnityEngine {
 					if (go.activeInHierarchy) Wake(c);
 				} else {
 					StopCoroutines(c);
-					if (c.isOn) {
-						c.isOn = false;
-						Message(c, "OnDisable");
-					}
+					Disable(c);
 				}
 			}
 			foreach (var child in go.transform.children.ToArray())
@@ -180,9 +172,7 @@ namespace UnityEngine {
 			var go = obj as GameObject;
 			if (go == null) {
 				var c = (Component)obj;
-				if (c is Transform) return;
-				Remove(c);
-				c.go.components.Remove(c);
+				if (!(c is Transform)) Remove(c);
 				return;
 			}
 			if (go.activeInHierarchy) ActiveChanged(go, false);
@@ -199,16 +189,14 @@ namespace UnityEngine {
 
 		// OnDisable (if on) and OnDestroy (if it ever woke); the component itself goes at once unless its whole object goes.
 		static void Remove(Component c, bool now = true) {
-			if (c.isOn) {
-				c.isOn = false;
-				Message(c, "OnDisable");
-			}
+			Disable(c);
 			StopCoroutines(c);
 			invokes.RemoveAll(i => i.target == (object)c);
 			if (c.awoken) Message(c, "OnDestroy");
 			if (!now) return;
 			c.destroyed = true;
 			components.Remove(c);
+			c.go.components.Remove(c);
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace UnityEngine {
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get { return (float)unscaled; } }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float fixedDeltaTime { get; set; }
+		public static float fixedDeltaTime { get { return Simulation.frameTime; } }
 		public static float timeScale { get; set; }
 
 		static Time() { Reset(); }
@@ -18,7 +18,6 @@ namespace UnityEngine {
 		internal static void Reset() {
 			now = scaled = unscaled = fixedD = 0;
 			frameDelta = deltaTime = unscaledDeltaTime = 0;
-			fixedDeltaTime = Simulation.frameTime;
 			timeScale = 1;
 		}
 
@@ -77,14 +76,11 @@ namespace UnityEngine {
 		internal static void Clear() { axes.Clear(); buttons.Clear(); keys.Clear(); }
 	}
 
+	// The keys the scripts read, with the engine's values.
 	public enum KeyCode {
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127,
-		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt
+		Return = 13, Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4,
+		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad9 = 265,
+		F1 = 282, RightShift = 303, LeftShift = 304
 	}
 }

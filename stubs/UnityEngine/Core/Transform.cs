@@ -24,11 +24,10 @@ namespace UnityEngine {
 			get { return parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue; }
 			set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * NoZero(value); }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); } }
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up {
 			get { return rotation * Vector3.up; }
 			// The shortest rotation that turns world up onto the value.

@@ -5,11 +5,10 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine {
 	public static class Physics2D {
-		public static Vector2 gravity = new Vector2(0f, -9.81f);
 		static readonly HashSet<int> ignoredLayers = new HashSet<int>();
 
 		// The layer collision matrix: ignored pairs of layers neither touch nor block each other.
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) {
 			int key = Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2);
 			if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
 		}
@@ -20,7 +19,7 @@ namespace UnityEngine {
 
 		// Nearest enabled collider (triggers too) on an active object whose layer is in the mask; a ray
 		// starting inside a box hits it at distance 0, as in Unity.
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = -1) {
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) {
 			var hit = new RaycastHit2D();
 			Vector2 d = direction.normalized;
 			float best = distance;
@@ -28,26 +27,23 @@ namespace UnityEngine {
 				if ((layerMask & (1 << b.c.gameObject.layer)) == 0)
 					continue;
 				float t0 = 0f, t1 = float.PositiveInfinity;
-				int axis = -1;
-				if (!Slab(origin.x, d.x, b.x0, b.x1, 0, ref t0, ref t1, ref axis) || !Slab(origin.y, d.y, b.y0, b.y1, 1, ref t0, ref t1, ref axis))
+				if (!Slab(origin.x, d.x, b.x0, b.x1, ref t0, ref t1) || !Slab(origin.y, d.y, b.y0, b.y1, ref t0, ref t1))
 					continue;
-				if (t0 > best || (hit.collider != null && t0 >= hit.distance))
+				if (t0 > best || (hit.collider != null && t0 >= best))
 					continue;
+				best = t0;
 				hit.collider = b.c;
-				hit.distance = t0;
 				hit.point = origin + d * t0;
-				hit.normal = axis == 0 ? new Vector2(-Mathf.Sign(d.x), 0f) : axis == 1 ? new Vector2(0f, -Mathf.Sign(d.y)) : -d;
-				hit.fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : t0 / distance;
 			}
 			return hit;
 		}
 
-		static bool Slab(float o, float d, float lo, float hi, int a, ref float t0, ref float t1, ref int axis) {
+		static bool Slab(float o, float d, float lo, float hi, ref float t0, ref float t1) {
 			if (Mathf.Abs(d) < 1e-9f)
 				return o >= lo && o <= hi;
 			float ta = (lo - o) / d, tb = (hi - o) / d;
 			if (ta > tb) { float t = ta; ta = tb; tb = t; }
-			if (ta > t0) { t0 = ta; axis = a; }
+			if (ta > t0) t0 = ta;
 			if (tb < t1) t1 = tb;
 			return t0 <= t1;
 		}
@@ -60,6 +56,18 @@ namespace UnityEngine {
 			public Rigidbody2D rb;
 			public float x0, y0, x1, y1;
 			public bool solid;
+
+			// The world box from the transform's position and scale (rotation ignored).
+			public Box(Collider2D c) {
+				this.c = c;
+				rb = c.attachedRigidbody;
+				solid = !c.isTrigger;
+				Vector3 p = c.transform.position, s = c.transform.lossyScale;
+				Vector2 size = ((BoxCollider2D)c).size;
+				float hx = Mathf.Abs(size.x * s.x) * 0.5f, hy = Mathf.Abs(size.y * s.y) * 0.5f;
+				x0 = p.x - hx; x1 = p.x + hx; y0 = p.y - hy; y1 = p.y + hy;
+			}
+
 			public void Shift(int axis, float d) { if (axis == 0) { x0 += d; x1 += d; } else { y0 += d; y1 += d; } }
 		}
 
@@ -77,7 +85,7 @@ namespace UnityEngine {
 			public int GetHashCode((Collider2D, Collider2D) x) { return RuntimeHelpers.GetHashCode(x.Item1) ^ RuntimeHelpers.GetHashCode(x.Item2); }
 		}
 
-		const float Skin = 0.01f, Eps = 1e-4f, Still = 0.05f, Friction = 0.4f;
+		const float Gravity = -9.81f, Skin = 0.01f, Eps = 1e-4f, Still = 0.05f, Friction = 0.4f;
 		static readonly PairKey keys = new PairKey();
 		static Dictionary<(Collider2D, Collider2D), Pair> pairs = new Dictionary<(Collider2D, Collider2D), Pair>(keys);
 
@@ -86,28 +94,17 @@ namespace UnityEngine {
 		// Enabled colliders on active objects, with their world boxes.
 		internal static List<Box> Gather() {
 			var list = new List<Box>();
-			foreach (var c in Object.FindObjectsOfType<Collider2D>()) {
-				if (c == null || !c.enabled || !c.gameObject.activeInHierarchy)
-					continue;
-				var b = new Box { c = c, rb = c.attachedRigidbody, solid = !c.isTrigger };
-				c.Aabb(out b.x0, out b.y0, out b.x1, out b.y1);
-				list.Add(b);
-			}
+			foreach (var c in Object.FindObjectsOfType<Collider2D>())
+				if (c.enabled)
+					list.Add(new Box(c));
 			return list;
 		}
 
-		internal static Box BoxOf(Collider2D c) {
-			var b = new Box { c = c, solid = true };
-			c.Aabb(out b.x0, out b.y0, out b.x1, out b.y1);
-			return b;
-		}
-
-		// Solid boxes that can stop a mover: not its own body, not in its hierarchy, layer in the mask.
-		internal static List<Box> Obstacles(List<Box> all, Transform self, Rigidbody2D body, int mask) {
+		// Solid boxes that can stop a mover: not in its hierarchy, not on a layer it ignores.
+		internal static List<Box> Obstacles(List<Box> all, Transform self) {
 			var list = new List<Box>();
 			foreach (var b in all)
-				if (b.solid && (body == null || !ReferenceEquals(b.rb, body)) && (mask & (1 << b.c.gameObject.layer)) != 0
-					&& !Under(b.c.transform, self) && !Under(self, b.c.transform) && !Physics2D.Ignores(b.c.gameObject, self.gameObject))
+				if (b.solid && !Under(b.c.transform, self) && !Under(self, b.c.transform) && !Physics2D.Ignores(b.c.gameObject, self.gameObject))
 					list.Add(b);
 			return list;
 		}
@@ -141,11 +138,22 @@ namespace UnityEngine {
 			return d;
 		}
 
+		// Moves the boxes by delta, x then y, each axis as far as the obstacles let them all go; returns the distance moved.
+		internal static Vector2 Slide(List<Box> boxes, List<Box> obstacles, Vector2 delta) {
+			for (int axis = 0; axis < 2; axis++) {
+				float d = delta[axis];
+				foreach (var b in boxes)
+					d = Sweep(obstacles, b, axis, d);
+				foreach (var b in boxes)
+					b.Shift(axis, d);
+				delta[axis] = d;
+			}
+			return delta;
+		}
+
 		internal static void Step(float dt) {
 			var all = Gather();
 			foreach (var rb in Object.FindObjectsOfType<Rigidbody2D>()) {
-				if (rb == null || !rb.gameObject.activeInHierarchy)
-					continue;
 				if (!rb.isKinematic)
 					Move(rb, all, dt);
 				rb.stillTime = rb.velocity.magnitude < Still ? rb.stillTime + dt : 0f;
@@ -154,30 +162,18 @@ namespace UnityEngine {
 		}
 
 		static void Move(Rigidbody2D rb, List<Box> all, float dt) {
-			Vector2 v = rb.velocity + Physics2D.gravity * rb.gravityScale * dt;
+			Vector2 v = rb.velocity;
+			v.y += Gravity * rb.gravityScale * dt;
 			var own = all.FindAll(b => ReferenceEquals(b.rb, rb) && b.solid);
-			var obstacles = own.Count > 0 ? Obstacles(all, rb.transform, rb, -1) : null;
-			bool grounded = false;
-			for (int axis = 0; axis < 2; axis++) {
-				float want = v[axis] * dt, d = want;
-				foreach (var b in own)
-					d = Sweep(obstacles, b, axis, d);
-				if (d != want) {
-					if (axis == 1 && want < 0f)
-						grounded = true;
+			Vector2 want = v * dt, d = own.Count > 0 ? Slide(own, Obstacles(all, rb.transform), want) : want;
+			for (int axis = 0; axis < 2; axis++)
+				if (d[axis] != want[axis])
 					v[axis] = 0f;
-				}
-				if (d == 0f)
-					continue;
-				foreach (var b in own)
-					b.Shift(axis, d);
-				Vector3 p = rb.transform.position;
-				p[axis] += d;
-				rb.transform.position = p;
-			}
+			if (d.x != 0f || d.y != 0f)
+				rb.transform.position += (Vector3)d;
 			// Resting on something: friction slows the slide and the spin stops.
-			if (grounded) {
-				v.x = Mathf.MoveTowards(v.x, 0f, Friction * Mathf.Abs(Physics2D.gravity.y * rb.gravityScale) * dt);
+			if (want.y < 0f && d.y != want.y) {
+				v.x = Mathf.MoveTowards(v.x, 0f, Friction * Mathf.Abs(Gravity * rb.gravityScale) * dt);
 				rb.angularVelocity = 0f;
 			}
 			if (rb.angularVelocity != 0f)
@@ -231,8 +227,8 @@ namespace UnityEngine {
 				Send(p.a, p.ra, "OnTrigger" + phase + "2D", p.b);
 				Send(p.b, p.rb, "OnTrigger" + phase + "2D", p.a);
 			} else {
-				Send(p.a, p.ra, "OnCollision" + phase + "2D", new Collision2D(p.b, p.a, p.rb));
-				Send(p.b, p.rb, "OnCollision" + phase + "2D", new Collision2D(p.a, p.b, p.ra));
+				Send(p.a, p.ra, "OnCollision" + phase + "2D", new Collision2D());
+				Send(p.b, p.rb, "OnCollision" + phase + "2D", new Collision2D());
 			}
 		}
 
