@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: the Color value type (RGBA floats).
-using System.Globalization;
-
 namespace UnityEngine {
 	public struct Color {
 		public float r, g, b, a;
@@ -30,7 +28,5 @@ namespace UnityEngine {
 		}
 
 		public static Color operator *(Color x, Color y) { return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
-
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 }

@@ -2,14 +2,12 @@
 namespace UnityEngine {
 	public static class Mathf {
 		public const float PI = (float)System.Math.PI;
-		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) { return System.Math.Abs(f); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
-		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Max(params float[] values) {
 			float m = values.Length > 0 ? values[0] : 0f;

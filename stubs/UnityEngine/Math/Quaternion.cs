@@ -71,7 +71,6 @@ namespace UnityEngine {
 				}
 				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
 			}
-			set { this = Euler(value); }
 		}
 		static float Degrees(double r) {
 			float d = Mathf.Repeat((float)(r * 180 / System.Math.PI), 360f);

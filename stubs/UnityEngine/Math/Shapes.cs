@@ -13,12 +13,10 @@ namespace UnityEngine {
 
 	// An axis-aligned box.
 	public struct Bounds {
-		public Vector3 center, extents;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
-		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
+		public Vector3 min { get; private set; }
+		public Vector3 max { get; private set; }
+		public Bounds(Vector3 center, Vector3 size) { min = center - size * 0.5f; max = center + size * 0.5f; }
+		public void SetMinMax(Vector3 min, Vector3 max) { this.min = min; this.max = max; }
 	}
 
 	// A set of layers as bits (bit n = layer n).

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: the Vector2 and Vector3 value types.
-using System.Globalization;
-
 namespace UnityEngine {
 	public struct Vector2 {
 		public float x, y;
@@ -28,12 +26,9 @@ namespace UnityEngine {
 			float m = d.magnitude;
 			return m <= maxDelta || m == 0f ? target : current + d / m * maxDelta;
 		}
-		public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime, float maxSpeed = Mathf.Infinity) {
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-		public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime, float maxSpeed, float deltaTime) {
+		public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime) {
 			Vector3 v = currentVelocity;
-			Vector3 r = Vector3.SmoothDamp(current, target, ref v, smoothTime, maxSpeed, deltaTime);
+			Vector3 r = Vector3.SmoothDamp(current, target, ref v, smoothTime);
 			currentVelocity = v;
 			return r;
 		}
@@ -51,7 +46,6 @@ namespace UnityEngine {
 
 		public override bool Equals(object o) { return o is Vector2 v && x == v.x && y == v.y; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
 	}
 
 	public struct Vector3 {
@@ -60,22 +54,8 @@ namespace UnityEngine {
 		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 
 		public float this[int i] {
-			get {
-				switch (i) {
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					default: throw new System.IndexOutOfRangeException("Invalid Vector3 index");
-				}
-			}
-			set {
-				switch (i) {
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					default: throw new System.IndexOutOfRangeException("Invalid Vector3 index");
-				}
-			}
+			get { return i == 0 ? x : i == 1 ? y : i == 2 ? z : throw new System.IndexOutOfRangeException("Invalid Vector3 index"); }
+			set { if (i == 0) x = value; else if (i == 1) y = value; else if (i == 2) z = value; else throw new System.IndexOutOfRangeException("Invalid Vector3 index"); }
 		}
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)System.Math.Sqrt(x * x + y * y + z * z); } }
@@ -95,26 +75,21 @@ namespace UnityEngine {
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed = Mathf.Infinity) {
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-		// A critically damped spring, as the engine does it.
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime) {
+		// A critically damped spring over this frame's deltaTime, as the engine does it.
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime) {
+			float deltaTime = Time.deltaTime;
 			smoothTime = Mathf.Max(0.0001f, smoothTime);
 			float omega = 2f / smoothTime;
 			float k = omega * deltaTime;
 			float exp = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
 			Vector3 change = current - target;
-			Vector3 to = target;
-			float maxChange = maxSpeed * smoothTime;
-			if (change.sqrMagnitude > maxChange * maxChange) change = change.normalized * maxChange;
-			target = current - change;
 			Vector3 temp = (currentVelocity + omega * change) * deltaTime;
 			currentVelocity = (currentVelocity - omega * temp) * exp;
 			Vector3 output = target + (change + temp) * exp;
-			if (Dot(to - current, output - to) > 0) {
-				output = to;
-				currentVelocity = (output - to) / deltaTime;
+			// No overshoot past the target.
+			if (Dot(target - current, output - target) > 0) {
+				output = target;
+				currentVelocity = zero;
 			}
 			return output;
 		}
@@ -130,6 +105,5 @@ namespace UnityEngine {
 
 		public override bool Equals(object o) { return o is Vector3 v && x == v.x && y == v.y && z == v.z; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 }

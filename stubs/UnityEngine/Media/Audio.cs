@@ -2,8 +2,8 @@
 namespace UnityEngine {
 	public class AudioClip : Object {
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
+		int channels;
 		float[] data;
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) {
@@ -21,10 +21,9 @@ namespace UnityEngine {
 	}
 
 	// Plays a clip in time: the position advances with unscaled time while playing and
-	// the source stops at the clip's end unless it loops. The position is worked out when read.
+	// the source stops at the clip's end. The position is worked out when read.
 	public class AudioSource : Behaviour {
 		public float volume = 1f;
-		public bool loop;
 		public bool ignoreListenerVolume, ignoreListenerPause;
 		[SerializeField] AudioClip audioClip;
 		bool playing;
@@ -40,10 +39,9 @@ namespace UnityEngine {
 		}
 
 		int Position() {
-			if (!playing || audioClip == null) return baseSample;
+			if (!playing) return baseSample;
 			long s = baseSample + (long)System.Math.Round((Time.unscaled - baseTime) * audioClip.frequency);
 			if (s < audioClip.samples) return (int)s;
-			if (loop) return (int)(s % audioClip.samples);
 			playing = false;
 			baseSample = 0;
 			return 0;
@@ -64,7 +62,6 @@ namespace UnityEngine {
 
 	public class AudioListener : Behaviour {
 		public static float volume = 1f;
-		public static bool pause;
 	}
 }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: cameras, GL and the UI canvas parts, kept as data (nothing is drawn).
 namespace UnityEngine {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
 
 	public class Camera : Behaviour {
 		public RenderTexture targetTexture;

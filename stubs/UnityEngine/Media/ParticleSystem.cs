@@ -7,9 +7,8 @@ namespace UnityEngine {
 		public float startLifetime = 5f;
 		public float startSize = 1f;
 		public bool loop = true;
-		public bool playOnAwake = true;
 		public uint randomSeed;
-		public float emissionRate = 10f;
+		[SerializeField] float emissionRate = 10f;
 		float startTime = float.NaN;
 
 		public struct MinMaxCurve {
@@ -24,17 +23,15 @@ namespace UnityEngine {
 		}
 		public EmissionModule emission { get { return new EmissionModule(this); } }
 
-		// The engine starts a system with playOnAwake when its object becomes active.
-		void OnEnable() { if (playOnAwake) Play(); }
-
-		public void Play() { startTime = Time.time; }
+		// It starts playing when its object becomes active (the engine's playOnAwake).
+		void OnEnable() { startTime = Time.time; }
 
 		bool AliveSelf { get { return !float.IsNaN(startTime) && (loop || Time.time < startTime + duration + startLifetime); } }
-		public bool IsAlive(bool withChildren = true) {
+		public bool IsAlive(bool withChildren) {
 			if (AliveSelf) return true;
 			if (withChildren)
 				foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())
-					if (p != this && p.AliveSelf) return true;
+					if (p.AliveSelf) return true;
 			return false;
 		}
 	}

@@ -12,41 +12,30 @@ namespace UnityEngine {
 		}
 	}
 
-	// Shader property values by id, as a material or a property block holds them.
-	class ShaderValues {
-		internal readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-		internal readonly Dictionary<int, Color> colors = new Dictionary<int, Color>();
-		internal void CopyTo(ShaderValues o) {
-			o.floats.Clear();
-			o.colors.Clear();
-			foreach (var p in floats) o.floats[p.Key] = p.Value;
-			foreach (var p in colors) o.colors[p.Key] = p.Value;
-		}
-		internal float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
-	}
-
+	// Float values by shader property id.
 	public class MaterialPropertyBlock {
-		internal readonly ShaderValues values = new ShaderValues();
-		public void SetFloat(int id, float value) { values.floats[id] = value; }
-		public float GetFloat(int id) { return values.GetFloat(id); }
+		internal readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+		public void SetFloat(int id, float value) { floats[id] = value; }
+		public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
+		internal void CopyTo(MaterialPropertyBlock o) {
+			o.floats.Clear();
+			foreach (var p in floats) o.floats[p.Key] = p.Value;
+		}
 	}
 
 	// A new material has a white "_Color", as the engine's default shaders do.
 	public class Material : Object {
-		readonly ShaderValues values = new ShaderValues();
-		public Shader shader;
-		public Material(Shader shader) {
-			this.shader = shader;
-			SetColor("_Color", Color.white);
-		}
+		readonly MaterialPropertyBlock values = new MaterialPropertyBlock();
+		readonly Dictionary<int, Color> colors = new Dictionary<int, Color>();
+		public Material(Shader shader) { SetColor("_Color", Color.white); }
 		public bool HasProperty(string name) {
 			int id = Shader.PropertyToID(name);
-			return values.floats.ContainsKey(id) || values.colors.ContainsKey(id);
+			return values.floats.ContainsKey(id) || colors.ContainsKey(id);
 		}
-		public void SetFloat(string name, float value) { values.floats[Shader.PropertyToID(name)] = value; }
+		public void SetFloat(string name, float value) { values.SetFloat(Shader.PropertyToID(name), value); }
 		public float GetFloat(string name) { return values.GetFloat(Shader.PropertyToID(name)); }
-		public void SetColor(string name, Color value) { values.colors[Shader.PropertyToID(name)] = value; }
-		public Color GetColor(string name) { Color c; return values.colors.TryGetValue(Shader.PropertyToID(name), out c) ? c : default(Color); }
+		public void SetColor(string name, Color value) { colors[Shader.PropertyToID(name)] = value; }
+		public Color GetColor(string name) { Color c; return colors.TryGetValue(Shader.PropertyToID(name), out c) ? c : default(Color); }
 	}
 
 	public class Renderer : Component {
@@ -59,8 +48,8 @@ namespace UnityEngine {
 			get { return mat ?? (mat = new Material((Shader)null)); }
 			set { mat = value; }
 		}
-		public void GetPropertyBlock(MaterialPropertyBlock dest) { block.values.CopyTo(dest.values); }
-		public void SetPropertyBlock(MaterialPropertyBlock source) { source.values.CopyTo(block.values); }
+		public void GetPropertyBlock(MaterialPropertyBlock dest) { block.CopyTo(dest); }
+		public void SetPropertyBlock(MaterialPropertyBlock source) { source.CopyTo(block); }
 	}
 
 	public class SpriteRenderer : Renderer {
@@ -74,6 +63,5 @@ namespace UnityEngine {
 
 	public class TextMesh : Component {
 		public string text = "";
-		public Color color = Color.white;
 	}
 }

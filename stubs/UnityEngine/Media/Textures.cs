@@ -1,12 +1,9 @@
 // Stand-in for the Unity engine: textures, render textures and sprites, kept as data (nothing is drawn).
 namespace UnityEngine {
-	public class Texture : Object {
-		public virtual int width { get; protected set; }
-		public virtual int height { get; protected set; }
-	}
-
 	// A real pixel array; coordinates outside the texture wrap round (the engine's default repeat mode).
-	public class Texture2D : Texture {
+	public class Texture2D : Object {
+		public int width { get; }
+		public int height { get; }
 		readonly Color[] pixels;
 		public Texture2D(int width, int height) {
 			this.width = width;
@@ -21,21 +18,13 @@ namespace UnityEngine {
 		public void Apply() { }
 	}
 
-	public class RenderTexture : Texture {
-		public int depth;
-		public RenderTexture(int width, int height, int depth) {
-			this.width = width;
-			this.height = height;
-			this.depth = depth;
-		}
+	// A camera's target; nothing is drawn into it here.
+	public class RenderTexture : Object {
+		public RenderTexture(int width, int height, int depth) { }
 	}
 
+	// An image that renderers show; nothing here reads its pixels.
 	public class Sprite : Object {
-		public Texture2D texture;
-		public Rect rect;
-		public float pixelsPerUnit;
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) {
-			return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit };
-		}
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
 	}
 }
