@@ -7,8 +7,8 @@ public class PlayerFocalPoint : FocalPoint
     {
         get
         {
-            // Found once under the CameraController object and then cached. It stays null while no
-            // controller exists, and SetOffset and ResetOffset would throw then.
+            // The focal point enabled last (each new player's), else one found under the
+            // CameraController object. Null while neither exists; SetOffset and ResetOffset throw then.
             if (instance == null && CameraController.Instance != null)
                 instance = CameraController.Instance.gameObject.GetComponentInChildren<PlayerFocalPoint>();
             return instance;
@@ -23,6 +23,7 @@ public class PlayerFocalPoint : FocalPoint
     {
         // Set before registering, so every enable starts at defaultOffset with no leftover shift.
         offset = defaultOffset;
+        instance = this;
         base.OnEnable();
     }
 }

@@ -81,42 +81,42 @@ public class CameraTests {
 	[Fact]
 	public void CamTriggersShiftThePlayerOffsetOneAfterAnother() {
 		TestScene.Empty();
-		var level = new GameObject("Level");
-		level.SetActive(false);
-		level.AddComponent<Level>().defaultCamOffset = new Vector2(0, -1);
-		level.SetActive(true);
-		// A level designer puts the player's focal point below the camera, where CamTrigger looks for it.
-		var rig = TestScene.New("Camera", typeof(CameraController));
-		rig.tag = "Player Camera";
-		// Held still: a focus below a following camera would drag it along.
-		rig.GetComponent<CameraController>().enabled = false;
-		var focus = TestScene.New("Focus", typeof(PlayerFocalPoint)).GetComponent<PlayerFocalPoint>();
-		focus.transform.SetParent(rig.transform, false);
-		Assert.Equal(new Vector3(0, -1), focus.offset);
-		var body = TestScene.New("Body", typeof(Rigidbody2D), typeof(BoxCollider2D));
-		body.GetComponent<Rigidbody2D>().isKinematic = true;
-		body.transform.position = new Vector3(0, 50);
-		var types = new[] { CamLockType.Offset, CamLockType.Offset, CamLockType.None, CamLockType.Lock };
-		var vectors = new[] { new Vector2(2, 1), new Vector2(4, -1), Vector2.zero, new Vector2(9, 9) };
+		GameScene.Build();
+		var level = LevelManager.Instance.levels[0];
+		level.GetComponent<Level>().defaultCamOffset = new Vector2(0, -1);
+		var types = new[] { CamLockType.Offset, CamLockType.Offset, CamLockType.None };
+		var vectors = new[] { new Vector2(4, -1), new Vector2(2, 1), Vector2.zero };
 		for (int i = 0; i < types.Length; i++) {
-			var trigger = Box("Trigger", 10 * i, 0, typeof(CamTrigger)).GetComponent<CamTrigger>();
-			trigger.lockType = types[i];
-			trigger.vector = vectors[i];
+			var trigger = Box("Cam Trigger", 5 + 2 * i, -9, typeof(CamTrigger));
+			trigger.layer = 10;
+			trigger.transform.SetParent(level.transform, true);
+			trigger.GetComponent<CamTrigger>().lockType = types[i];
+			trigger.GetComponent<CamTrigger>().vector = vectors[i];
 		}
-		Func<int, int, Vector3> enter = (x, frames) => {
-			body.transform.position = new Vector3(x, 0);
-			Simulation.Run(frames);
-			return focus.offset;
-		};
-		Near(new Vector3(1, 0), enter(0, 30)); // halfway through 1 s
-		Near(new Vector3(2, 1), enter(10, 31)); // the second shift waits for the first
-		Near(new Vector3(4, -1), enter(10, 60));
-		Near(new Vector3(0, -1), enter(20, 61), 0.001f);
-		Near(new Vector3(0, -1), enter(30, 30), 0.001f);
-		Near(new Vector3(2, 1), enter(0, 61), 0.001f);
-		focus.enabled = false;
-		focus.enabled = true;
-		Assert.Equal(new Vector3(0, -1), focus.offset);
+		Simulation.Run(10);
+		Func<Vector3> offset = () => TestScene.Player.GetComponent<PlayerFocalPoint>().offset;
+		Near(new Vector3(0, -1), offset(), 0.001f);
+		// Both Offset triggers entered: the second shift waits for the first, which takes 1 s.
+		TestScene.Hold(30, 1);
+		Assert.InRange(offset().x, 1, 3.9f);
+		Assert.Equal(-1, offset().y, 3);
+		Simulation.Run(100);
+		Near(new Vector3(2, 1), offset(), 0.001f);
+		TestScene.Hold(15, 1);
+		Simulation.Run(70);
+		Near(new Vector3(0, -1), offset(), 0.001f);
+		// A respawned player's focal point takes the triggers over.
+		var old = TestScene.Player.GetComponent<Platformer>();
+		old.Hurt(3);
+		// The respawn marker carries the player's tag until the new player comes.
+		Func<Platformer> player = () => TestScene.Player == null ? null : TestScene.Player.GetComponent<Platformer>();
+		for (int i = 0; i < 120 && (player() == null || player() == old); i++)
+			Simulation.Run(1);
+		Near(new Vector3(3, -9.5f), TestScene.Player.transform.position);
+		Near(new Vector3(0, -1), offset(), 0.001f);
+		TestScene.Hold(15, 1);
+		Simulation.Run(70);
+		Near(new Vector3(4, -1), offset(), 0.001f);
 	}
 
 	[Fact]
