@@ -16,6 +16,8 @@ public class TimeOut : MonoBehaviour {
 
  public RandomizedFloat time = 1;
  public OnTimeout onTimeout;
+ public TimeoutEffect.TimeoutEffectLabel timeoutEffect;
+ private TimeoutEffect effect;
  private float startTime;
  /// <summary>
  /// -1 means disarmed.
@@ -29,9 +31,13 @@ public class TimeOut : MonoBehaviour {
   startTime = Time.time;
   // Rearms on every enable, so a reactivated object times out again.
   timeoutTime = startTime + time;
+  effect = TimeoutEffect.New(timeoutEffect);
+  effect.Initialize(this);
  }
 
  private void Update() {
+  if(timeoutTime > 0)
+   effect.Update(t);
   if(timeoutTime > 0 && Time.time >= timeoutTime)
    Timeout();
  }

@@ -161,24 +161,31 @@ public class ObjectTests {
 	[Fact]
 	public void TimeoutEffects_TimedFlagAndVariables() {
 		TestScene.Empty();
-		var to = Add<TimeOut>(typeof(SpriteRenderer));
-		var r = to.GetComponent<SpriteRenderer>();
-		var blink = TimeoutEffect.New(TimeoutEffectLabel.Blink);
-		blink.Initialize(to);
-		int[] flips = new int[2];
+		Func<TimeoutEffectLabel, TimeOut.OnTimeout, TimeOut> timeout = (label, onTimeout) => {
+			var go = Go(false, typeof(SpriteRenderer), typeof(TimeOut));
+			go.GetComponent<TimeOut>().timeoutEffect = label;
+			go.GetComponent<TimeOut>().onTimeout = onTimeout;
+			go.SetActive(true);
+			return go.GetComponent<TimeOut>();
+		};
+		// One second each: the blink speeds up toward the end, the fade starts halfway.
+		var blink = timeout(TimeoutEffectLabel.Blink, TimeOut.OnTimeout.Destroy);
+		var fade = timeout(TimeoutEffectLabel.Fade, TimeOut.OnTimeout.Disable);
+		var r = blink.GetComponent<SpriteRenderer>();
+		var alpha = fade.GetComponent<SpriteRenderer>();
+		int[] flips = new int[4];
 		bool last = true;
-		for (int i = 0; i < 100; i++) {
-			blink.Update(i / 100f);
-			if (r.enabled != last) flips[i / 50]++;
+		for (int i = 0; i < 59; i++) {
+			Run(1);
+			if (r.enabled != last) flips[i / 15]++;
 			last = r.enabled;
+			if (i == 28) Assert.Equal(1, alpha.color.a);
+			if (i == 44) Assert.Equal(0.5f, alpha.color.a, 1);
 		}
-		Assert.True(flips[1] > flips[0] + 2);
-		var fade = TimeoutEffect.New(TimeoutEffectLabel.Fade);
-		fade.Initialize(to);
-		fade.Update(0.4f);
-		Assert.Equal(1, r.color.a);
-		fade.Update(0.75f);
-		Assert.Equal(0.5f, r.color.a, 3);
+		Assert.True(flips[3] > flips[1] + 2);
+		Run(2);
+		Assert.True(blink == null);
+		Assert.False(fade.gameObject.activeSelf);
 		var flag = new TimedFlag { duration = 0.5f };
 		Assert.False(flag);
 		flag.Flag();
