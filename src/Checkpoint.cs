@@ -17,6 +17,13 @@ public class Checkpoint : MonoBehaviour
 		Deactivate();
 	}
 
+	// A checkpoint that goes away with its level stops being the last one.
+	void OnDisable()
+	{
+		if (lastCheckpoint == this)
+			lastCheckpoint = null;
+	}
+
 	void OnTriggerEnter2D(Collider2D col)
 	{
 		if (lastCheckpoint != this)

@@ -331,4 +331,18 @@ public class PlayerTests {
 		spawn.SetActive(true);
 		Assert.Equal(new Vector3(6, -8, 0), TestScene.Player.transform.position);
 	}
+
+	[Fact]
+	public void RespawnAfterALevelChangeIsAtTheNewLevelsStart() {
+		TestScene.Game(frames: 10);
+		TestScene.Hold(80, 1);
+		Assert.Equal(new Vector3(12, -9, 0), Checkpoint.respawnPosition);
+		P.transform.position = new Vector3(38, -9.5f, 0);
+		RunUntil(() => LevelManager.levelIndex == 1 && !LevelManager.loading && P != null, 300);
+		Assert.Equal(new Vector3(3, -9.5f, 0), Checkpoint.respawnPosition);
+		P.Hurt(3);
+		Simulation.Run(40);
+		RunUntil(() => Count("Player(") == 1, 40);
+		Assert.Equal(3, P.transform.position.x, 2);
+	}
 }
