@@ -48,7 +48,7 @@ public static class GameScene {
 		managers.AddComponent<LevelAlerts>().text = Child(managers, "Alerts").AddComponent<TextMesh>();
 		managers.AddComponent<LevelTransition>().overlay = Child(managers, "Transition").AddComponent<SpriteRenderer>();
 		var menus = managers.AddComponent<MELTENEXMenu.MenuManager>();
-		menus.menus = new GameObject[] { Child(managers, "Game Menu"), Child(managers, "Empty Menu"), Child(managers, "Epilogue Menu") };
+		menus.menus = new GameObject[] { Child(managers, "Game Menu"), Inactive(Child(managers, "Empty Menu")), Inactive(Child(managers, "Epilogue Menu")) };
 		managers.AddComponent<WelnedexKongregate>();
 
 		var music = Music();
@@ -86,6 +86,8 @@ public static class GameScene {
 		player.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 1f);
 		var platformer = player.GetComponent<Platformer>();
 		platformer.health = 3;
+		// A player death takes only the ace away.
+		platformer.countsTowardsPacifist = false;
 		platformer.jumpEffect = Effect("Jump Effect");
 		platformer.landEffect = Effect("Land Effect");
 		platformer.deathObject = Prefab("Player Death", typeof(DelayedRespawn));
@@ -132,6 +134,7 @@ public static class GameScene {
 		script.shell.layer = 9;
 		script.shell.GetComponent<BoxCollider2D>().isTrigger = true;
 		script.physObject = Prefab("Gun Drop", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer));
+		script.physObject.layer = 9;
 		Clip(gun, "UseWeapon", Event("Bullet", 0), Event("Shell", 0.05f));
 		return gun;
 	}

@@ -35,6 +35,7 @@ public class LevelTests {
 		TestScene.Game(keepSave: true, frames: 1);
 		Assert.Equal(0, LevelManager.levelIndex);
 		Assert.True(LevelManager.Levels[0].activeSelf && LevelManager.Backgrounds[0].activeSelf);
+		Assert.Equal("100", Menus());
 		Assert.All(Global.Instance.weapons, w => Assert.True(w.Unlocked));
 		Assert.True(LevelStats.IsLevelClean && LevelStats.isCurrentlyAcing && LevelStats.isCurrentlyPacifying);
 		Assert.Equal("Intro", Music.ThisModule.name);
@@ -82,6 +83,18 @@ public class LevelTests {
 		Assert.Equal(4, LevelManager.levelIndex);
 		Assert.Equal(2, Music.moduleIndex);
 		Assert.Equal(MusicManager.MusicModuleState.Loop, Music.ThisModule.state);
+	}
+
+	[Fact]
+	public void PlayerDeathLosesTheAceButNotPacifist() {
+		TestScene.Game();
+		var player = TestScene.Player;
+		player.GetComponent<Platformer>().Hurt(3);
+		Simulation.Run(80);
+		Assert.NotSame(player, TestScene.Player);
+		Finish();
+		Assert.True(LevelStats.isPacified[0]);
+		Assert.False(LevelStats.isAced[0]);
 	}
 
 	[Fact]
@@ -158,7 +171,6 @@ public class LevelTests {
 		TestScene.Game();
 		LevelManager.Levels[1].GetComponentInChildren<ObjectPlaceholder>(true).ignorePacifist = true;
 		Finish();
-		Assert.False(TestScene.Player.GetComponent<Object>().countsTowardsPacifist);
 		Assert.False(HasNoHeart());
 		LevelStats.UnlockAllLevels();
 		LevelManager.RestartLevel();

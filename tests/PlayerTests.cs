@@ -311,6 +311,7 @@ public class PlayerTests {
 		Assert.True(Checkpoint.lastCheckpoint.activated && Checkpoint.lastCheckpoint != second);
 		Assert.Equal(new Vector3(12, -9, 0), Checkpoint.respawnPosition);
 		Assert.True(!second.activated && second.deactivatedObj.activeSelf && !second.activatedObj.activeSelf);
+		float died = P.transform.position.x;
 		P.Hurt(3);
 		Simulation.Run(29);
 		Assert.Equal(0, Count("Player Respawn"));
@@ -323,6 +324,9 @@ public class PlayerTests {
 		Assert.Equal(12, P.transform.position.x, 2);
 		Simulation.Run(15);
 		Assert.Equal(0, Count("Player Respawn"));
+		// The dropped gun lies where the player died and doesn't stop the new one.
+		TestScene.Hold(30, 1);
+		Assert.True(P.transform.position.x > died + 1);
 		// SpawnPoint moves the tagged object onto itself.
 		var spawn = new GameObject("Spawn");
 		spawn.SetActive(false);
