@@ -53,8 +53,8 @@ public static class GameScene {
 
 		var music = Music();
 		var audio = New("Audio").AddComponent<AudioHandler>();
-		audio.gameVolume = new AudioHandler.AudioVolume { label = "GameVolume", volume = 0.8f };
-		audio.musicVolume = new AudioHandler.AudioVolume { label = "MusicVolume", volume = 0.5f };
+		audio.gameVolume = new AudioHandler.AudioVolume { label = "GameVolume" };
+		audio.musicVolume = new AudioHandler.AudioVolume { label = "MusicVolume" };
 		audio.sync = music;
 		audio.otherGameSources = new AudioSource[0];
 

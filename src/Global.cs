@@ -28,13 +28,6 @@ public class Global : Manager<Global> {
 		}
 	}
 
-	void Awake() {
-		// A new scene starts playing.
-		gameState = GameState.Play;
-		player = null;
-		weaponIndex = -1;
-	}
-
 	public static void UpdatePlayer() {
 		GameObject go = GameObject.FindWithTag("Player");
 		player = go != null ? go.transform : null;

@@ -54,8 +54,7 @@ public class LevelTimer : MonoBehaviour {
 	/// Hides the display until the next level starts.
 	/// </summary>
 	public static void Hide() {
-		if (instance != null)
-			instance.isHidden = true;
+		instance.isHidden = true;
 	}
 
 	void Update() {

@@ -31,12 +31,7 @@ public class LevelTransition : MonoBehaviour {
 		SetAlpha(endAlpha);
 	}
 
-	/// <summary>
-	/// Without an overlay in the scene the transitions only take their time.
-	/// </summary>
 	static void SetAlpha(float alpha) {
-		if (instance == null)
-			return;
 		Color color = instance.overlay.color;
 		color.a = alpha;
 		instance.overlay.color = color;

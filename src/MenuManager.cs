@@ -20,8 +20,6 @@ namespace MELTENEXMenu {
 		/// animate changes nothing.
 		/// </summary>
 		public static void ChangeMenu(MenuLabel label, bool animate) {
-			if (instance == null)
-				return;
 			for (int i = 0; i < instance.menus.Length; i++)
 				instance.menus[i].SetActive(i == (int)label);
 		}

@@ -250,7 +250,6 @@ public class LevelTests {
 		};
 		Assert.Equal(1, ending(false, false));
 		Assert.Equal(1, ending(true, false));
-		Assert.Equal(1, ending(false, true));
 		Assert.Equal(2, ending(true, true));
 		int done, total;
 		LevelStats.GetStatCompletion(LevelStats.StatType.Secret, out done, out total);

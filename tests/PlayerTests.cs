@@ -262,8 +262,11 @@ public class PlayerTests {
 		block.GetComponent<Rigidbody2D>().isKinematic = true;
 		block.transform.position = new Vector3(5.03f, -8.98f, 0);
 		block.GetComponent<Object>().deathObject = TestScene.New("Rubble");
-		var check = Box("Check", 4.5f, -9.5f, true, typeof(BoxPlayerCheck));
+		// Clear of the ground: only the player's entry breaks the block.
+		var check = Box("Check", 4.5f, -9.25f, true, typeof(BoxPlayerCheck));
 		check.transform.parent = block.transform;
+		Simulation.Run(10);
+		Assert.False(block == null);
 		TestScene.Hold(15, 1);
 		Assert.True(block == null);
 		Assert.Equal(new Vector3(5, -9, 0), Find("Rubble(Clone)").position);

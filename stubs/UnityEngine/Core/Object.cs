@@ -51,7 +51,6 @@ namespace UnityEngine {
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		internal virtual bool IsEnabled { get { return true; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
