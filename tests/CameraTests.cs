@@ -106,12 +106,8 @@ public class CameraTests {
 		Simulation.Run(70);
 		Near(new Vector3(0, -1), offset(), 0.001f);
 		// A respawned player's focal point takes the triggers over.
-		var old = TestScene.Player.GetComponent<Platformer>();
-		old.Hurt(3);
-		// The respawn marker carries the player's tag until the new player comes.
-		Func<Platformer> player = () => TestScene.Player == null ? null : TestScene.Player.GetComponent<Platformer>();
-		for (int i = 0; i < 120 && (player() == null || player() == old); i++)
-			Simulation.Run(1);
+		TestScene.Player.GetComponent<Platformer>().Hurt(3);
+		Simulation.Run(80);
 		Near(new Vector3(3, -9.5f), TestScene.Player.transform.position);
 		Near(new Vector3(0, -1), offset(), 0.001f);
 		TestScene.Hold(15, 1);
