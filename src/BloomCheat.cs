@@ -21,7 +21,7 @@ public class BloomCheat : MonoBehaviour {
   current.AddComponent<SpriteRenderer>();
   current.GetComponent<SpriteRenderer>().sprite = GetComponent<SpriteRenderer>().sprite;
   // The sprite copy is a new bare object, so it carries none of the original's other components.
-  current.transform.position = transform.position + Vector3.back * 0.01f;
+  current.transform.position = transform.position + Vector3.forward * 0.01f;
   current.transform.rotation = transform.rotation;
   current.transform.parent = transform;
   // The scale is set after parenting, so it is relative to the original: a scale of 2 gives double
@@ -35,7 +35,7 @@ public class BloomCheat : MonoBehaviour {
   // The clone is a full copy, so its BloomCheat is removed to keep it from spawning further
   // copies.
   Destroy(current.GetComponent<BloomCheat>());
-  // This offset on z is opposite to the sprite copy's.
+  // The same offset on z as the sprite copy's, behind the original.
   current.transform.position = transform.position + Vector3.forward * 0.01f;
   current.transform.rotation = transform.rotation;
   current.transform.parent = transform;

@@ -32,6 +32,7 @@ public class CameraSettings : MonoBehaviour {
 		if (level.dust == 0f) {
 			dust.gameObject.SetActive (false);
 		} else if (dust != null) {
+			dust.gameObject.SetActive (true);
 			dust = dust.gameObject.GetComponent<ParticleSystem> ();
 			dustEm = dust.emission;
 			// Emission is 10 particles per second per unit of level.dust; 0 turns the dust off

@@ -7,7 +7,7 @@ public class Healthbar : MonoBehaviour {
 
 	float toggles = 10;
 	float currentToggles;
-	int health;
+	float health;
 
 	SpriteRenderer spriteRenderer;
 
@@ -16,18 +16,18 @@ public class Healthbar : MonoBehaviour {
 	void Awake() {
 		spriteRenderer = GetComponent<SpriteRenderer>();
 		player = GetComponentInParent<Platformer>();
-		health = (int) player.health;
+		health = player.health;
 		spriteRenderer.enabled = false;
 	}
 
 	void LateUpdate() {
 		transform.localScale = new Vector3(transform.parent.lossyScale.x, transform.localScale.y, transform.localScale.z);
 		if(player.health != health) {
-            // Clamped so it can index sprites; any health above the last index shows the last
+            // The sprite index is clamped; any health above the last index shows the last
             // sprite.
-            health = (int)Mathf.Clamp(player.health, 0, sprites.Length - 1);
+            health = player.health;
             currentToggles = toggles;
-            spriteRenderer.sprite = sprites[health];
+            spriteRenderer.sprite = sprites[(int)Mathf.Clamp(health, 0, sprites.Length - 1)];
             Toggle();
         }
 	}

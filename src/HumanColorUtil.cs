@@ -31,9 +31,7 @@ public class HumanColorUtil : Singleton<HumanColorUtil> {
     }
 
     public static HumanColor GetRandom() {
-        // Random.value can return 1, which gives index Length; the array is then indexed past its
-        // end.
-        return HumanColors[Mathf.FloorToInt(UnityEngine.Random.value * HumanColors.Length)];
+        return HumanColors[UnityEngine.Random.Range(0, HumanColors.Length)];
     }
 
     public static HumanColor GetRandomWeighted() {
@@ -45,7 +43,7 @@ public class HumanColorUtil : Singleton<HumanColorUtil> {
     /// </summary>
     public static Color GetColor(Element element, int index = -1) {
         if (index == -1) {
-            index = Mathf.FloorToInt(UnityEngine.Random.value * HumanColors.Length);
+            index = UnityEngine.Random.Range(0, HumanColors.Length);
         }
         switch (element) {
             case Element.Hair:

@@ -130,6 +130,7 @@ public class LevelStats:MonoBehaviour{
 	}
 	public static void GameCompleted(){
 		if (!isGameCompleted) {
+			LevelProgression=totalLevels;
 			Save();
 		}
 	}

@@ -270,7 +270,9 @@ public class MusicManager : MonoBehaviour {
 				// Once this module is leaving, its next clip is the starting clip of the incoming
 				// module.
 				if(this.nextState == MusicModuleState.Inactive) {
-					return manager.modules[manager.nextModuleIndex].GetClipFor(manager.nextModuleStartState);
+					// An incoming module with no clips (module 0 as no music) gives its empty loop.
+					MusicModule nextModule = manager.modules[manager.nextModuleIndex];
+					return nextModule.GetClipFor(manager.nextModuleStartState) ?? nextModule.loop;
 				}
 				return GetClipFor(this.nextState);
 			}
@@ -322,6 +324,10 @@ public class MusicManager : MonoBehaviour {
 			}
 			MusicModuleClip thisClip = ThisClip;
 			MusicModuleClip nextClip = NextClip;
+			// Nothing plays and nothing comes next: a module with no clips schedules nothing.
+			if(thisClip == null && nextClip.clip == null) {
+				return;
+			}
 
 
 			// With no current clip (Inactive), the change happens at the current sample.
@@ -370,7 +376,7 @@ public class MusicManager : MonoBehaviour {
 			int sampleOffset = scheduleAtSample;
 			// Steps back whole loop lengths to keep the relative position. With lastSample 172252
 			// and lengthS 168504, 200000 becomes 31496.
-			while(sampleOffset > nextClip.lastSample) {
+			while(nextClip.clip != null && sampleOffset > nextClip.lastSample) {
 				sampleOffset-=nextClip.lengthS;
 			}
 			

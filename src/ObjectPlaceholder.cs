@@ -24,7 +24,7 @@ public class ObjectPlaceholder : MonoBehaviour {
 	
 	void InstantiateObject () {
 		GameObject objectInstance=ObjectManager.CreateObject(prefab,position,default(Quaternion),true);
-		objectInstance.transform.localScale=new Vector3(flipX?-1:1,1,1);
+		objectInstance.transform.localScale=new Vector3(flipX?-1:1,flipY?-1:1,1);
 		if (ignorePacifist) {
 			objectInstance.GetComponent<Object>().countsTowardsPacifist=false;
 			// The NoHeart marker is added only while level stats are shown.

@@ -68,6 +68,34 @@ public class MusicTests {
 	}
 
 	[Fact]
+	public void ModuleZeroWithoutClipsIsSilence() {
+		TestScene.Game();
+		var music = M.gameObject;
+		music.SetActive(false);
+		M.modules[0].loop = new MusicManager.MusicModuleClip();
+		M.nextModuleIndex = 0;
+		// A fresh copy wakes with the empty module 0.
+		var copy = Object.Instantiate(music);
+		MusicManager.instance = copy.GetComponent<MusicManager>();
+		// The engine stand-in's copy leaves fields of the project's own component types unset.
+		M.sync = copy.GetComponent<Beat>().sync = copy.GetComponent<SyncAudioSources>();
+		copy.SetActive(true);
+		Assert.False(Sync.ThisSource.isPlaying);
+		// Normal: the music ends after the outro; Immediate and ImmediateSynced: at once.
+		foreach (var exit in new[] { Exit.Normal, Exit.Immediate, Exit.ImmediateSynced }) {
+			M.ScheduleModuleChange(1);
+			Assert.Equal("Intro Intro", Clip);
+			M.ScheduleModuleChange(0, exit);
+			if (exit == Exit.Normal) {
+				TookOver("Intro Outro", Swap(), M.modules[1].intro.endS, MusicUtil.edgeBufferSamples);
+				Swap();
+			}
+			Assert.False(Sync.ThisSource.isPlaying);
+			Assert.Equal(0, M.moduleIndex);
+		}
+	}
+
+	[Fact]
 	public void TriggerImmediateSameAndUnknown() {
 		TestScene.Game();
 		// The player enters a trigger: a normal change, waiting for the loop's breakpoint.

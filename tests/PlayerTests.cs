@@ -244,6 +244,13 @@ public class PlayerTests {
 		GameSettings.IsGodmode = true;
 		Simulation.Run(31);
 		Assert.Equal(1, p.health);
+		// Health past the last sprite shows that sprite, and the blinking ends.
+		p.health = 4.5f;
+		Simulation.Run(70);
+		Assert.True(sprite.enabled && sprite.sprite == bar.sprites[3]);
+		Simulation.Run(1);
+		Assert.True(sprite.enabled);
+		p.health = 1;
 		GameSettings.IsGodmode = false;
 		// Death: ace lost, death object with the player's facing and place.
 		Assert.True(LevelStats.isCurrentlyAcing);
