@@ -77,8 +77,6 @@ public class MusicTests {
 		// A fresh copy wakes with the empty module 0.
 		var copy = Object.Instantiate(music);
 		MusicManager.instance = copy.GetComponent<MusicManager>();
-		// The engine stand-in's copy leaves fields of the project's own component types unset.
-		M.sync = copy.GetComponent<Beat>().sync = copy.GetComponent<SyncAudioSources>();
 		copy.SetActive(true);
 		Assert.False(Sync.ThisSource.isPlaying);
 		// Normal: the music ends after the outro; Immediate and ImmediateSynced: at once.

@@ -68,7 +68,7 @@ namespace UnityEngine {
 		static bool Serialized(Type t) {
 			if (t.IsArray) return t.GetArrayRank() == 1 && Serialized(t.GetElementType());
 			if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serialized(t.GetGenericArguments()[0]);
-			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.Assembly == engine) return true;
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.Assembly == engine || t.IsSubclassOf(typeof(Object))) return true;
 			return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
 		}
 
