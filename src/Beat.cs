@@ -105,13 +105,12 @@ public class Beat : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A stopped source reads as position 0. The 3748-sample shift matches
-	/// MusicUtil.edgeBufferSamples.
+	/// A stopped source reads as position 0.
 	/// </summary>
 	public int GetBeatSampleTime(AudioSource source){
 		if(!source.isPlaying) { return 0; }
 		int timeSamples = source.timeSamples;
-		return Com.Loop(timeSamples - 3748, MusicUtil.beatSamples);
+		return Com.Loop(timeSamples - MusicUtil.edgeBufferSamples, MusicUtil.beatSamples);
 
 	}
 }

@@ -61,9 +61,9 @@ public class LevelStats:MonoBehaviour{
 			if (levelIndex>-1) {
 				oldTime=levelTime[currentLevel];
 			} else {
-				oldTime=359999;
+				oldTime=LevelTimer.noTime;
 			}
-			time=359999;
+			time=LevelTimer.noTime;
 			show=showLevelStats;
 		}
 		public bool WillShowAlert{
@@ -154,7 +154,7 @@ public class LevelStats:MonoBehaviour{
 		for (int i=0; i<totalLevels; i++) {
 			levelTime[i]=GameSave.Int[timeStrs[i]];
 			if (levelTime[i]==0) {
-				levelTime[i]=359999;
+				levelTime[i]=LevelTimer.noTime;
 			}
 		}
 		Com.IntToBools(isAced,GameSave.Int[acedStr]);
@@ -166,7 +166,7 @@ public class LevelStats:MonoBehaviour{
 		GameSave.saveOnChange=false;
 		for (int i=0; i<totalLevels; i++) {
 			if (levelTime[i]==0) {
-				levelTime[i]=359999;
+				levelTime[i]=LevelTimer.noTime;
 			}
 			GameSave.Int[timeStrs[i]]=levelTime[i];
 		}
@@ -185,7 +185,7 @@ public class LevelStats:MonoBehaviour{
 		totalLevelTime=0;
 		for (int i=0; i<totalLevels; i++) {
 			if (levelTime[i]==0) {
-				levelTime[i]=359999;
+				levelTime[i]=LevelTimer.noTime;
 			}
 			totalLevelTime+=levelTime[i];
 		}
