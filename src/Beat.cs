@@ -38,7 +38,7 @@ public class Beat : MonoBehaviour {
 	}
 	public static float beatLerp {
 		get {
-			return ((float)smoothBeatSampleTime)/((float)MusicUtil.beatSamples);
+			return (float)smoothBeatSampleTime / MusicUtil.beatSamples;
 		}
 	}
 	

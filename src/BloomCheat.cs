@@ -31,7 +31,7 @@ public class BloomCheat : MonoBehaviour {
  }
  
  private void BloomParticles() {
-  GameObject current = (GameObject) Instantiate(gameObject);
+  GameObject current = Instantiate(gameObject);
   // The clone is a full copy, so its BloomCheat is removed to keep it from spawning further
   // copies.
   Destroy(current.GetComponent<BloomCheat>());

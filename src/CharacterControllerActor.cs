@@ -53,7 +53,7 @@ public class CharacterControllerActor : Actor {
     public override void ApplyVelocity () {
         // The controller resolves collisions, so the distance actually travelled can be shorter
         // than velocity times deltaTime.
-        controller.move ((Vector3)(velocity * deltaTime));
+        controller.move (velocity * deltaTime);
         // Velocity is taken back from the controller so that collisions (for example, landing)
         // cancel the blocked component.
         velocity = controller.velocity;

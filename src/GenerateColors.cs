@@ -44,7 +44,7 @@ public class GenerateColors : MonoBehaviour
         {
             // Rows run from 0 to 3 inclusive. For example, height 4 gives 0, 1, 2, 3. White
             // reaches 3 under the adjusted weights.
-            brightnesses[i] = Mathf.Lerp(0f, 3f, ((float)i)/(float)(brightnesses.Length - 1f));
+            brightnesses[i] = Mathf.Lerp(0f, 3f, i / (brightnesses.Length - 1f));
         }
     }
 
@@ -73,7 +73,7 @@ public class GenerateColors : MonoBehaviour
         adjustedBrightness[2] = 0.25f;
         Normalize(ref adjustedBrightness);
 
-        for (int i = 0; i < (int)3; ++i)
+        for (int i = 0; i < 3; ++i)
         {
             adjustedBrightness[i] = Mathf.Lerp(adjustedBrightness[i] * 3f, 1f, 1f - adjustment);
         }

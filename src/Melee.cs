@@ -11,7 +11,7 @@ public class Melee : Weapon {
 	void LateUpdate () {
 		// Stores the previous and current position after movement each frame.
 		oldPosition=position;
-		position=(Vector2)transform.position;
+		position=transform.position;
 	}
 
 	void Awake () {

@@ -61,7 +61,7 @@ public class ObjectManager : Manager<ObjectManager> {
 	/// A new active copy of the prefab under the common parent.
 	/// </summary>
 	public static GameObject NewInstance(GameObject prefab, Vector3 position, Quaternion rotation) {
-		GameObject instance = Instantiate(prefab, position, rotation) as GameObject;
+		GameObject instance = Instantiate(prefab, position, rotation);
 		instance.transform.parent = CommonParent;
 		instance.SetActive(true);
 		return instance;

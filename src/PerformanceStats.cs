@@ -69,7 +69,7 @@ public class PerformanceStats : MonoBehaviour
     public static float BytesToMegabytes(uint bytes)
     {
         // For example, 2097152 bytes gives 2.
-        return (float)bytes / megabyte;
+        return bytes / megabyte;
     }
 
 }

@@ -68,7 +68,7 @@ public class RTCameraManager : MonoBehaviour
     {
         // First, we'll calculate the current confined game screen aspect ratio
         float targetaspect = (16.0f / 9.0f);
-        float windowaspect = ((float) Screen.width) / ((float) Screen.height);
+        float windowaspect = (float)Screen.width / Screen.height;
         float scaleheight = windowaspect / targetaspect;
 
         if (scaleheight < 1.0f)
