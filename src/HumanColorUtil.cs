@@ -16,12 +16,12 @@ public class HumanColorUtil : Singleton<HumanColorUtil> {
 
     public static void InitializeColors() {
         // Each texture column is one pair: row 0 holds skin and row 1 holds hair.
-        humanColors = new HumanColor[Singleton<HumanColorUtil>.Instance.texture.width];
+        humanColors = new HumanColor[Instance.texture.width];
         // history is created only here, so GetRandomWeighted needs HumanColors or InitializeColors
         // to have run first.
         history = new HistoryWeightedRandom(humanColors.Length, 0.25f, 1f);
         for (int i = 0; i < humanColors.Length; i++) {
-			humanColors [i] = new HumanColor (Singleton<HumanColorUtil>.Instance.texture.GetPixel (i, 0), Singleton<HumanColorUtil>.Instance.texture.GetPixel (i,1));
+			humanColors [i] = new HumanColor (Instance.texture.GetPixel (i, 0), Instance.texture.GetPixel (i,1));
         }
     }
 

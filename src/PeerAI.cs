@@ -28,18 +28,18 @@ public class PeerAI : MonoBehaviour {
 			}
 			// With no player, 100 keeps the distance outside every interest range, which is at
 			// most 6.
-			float goodness = 100f;
+			float distanceToPlayer = 100f;
 			if (Global.player != null) {
-				goodness = Global.player.position.x - transform.position.x;
+				distanceToPlayer = Global.player.position.x - transform.position.x;
 			}
-			if (Mathf.Abs(goodness) < interestRange) {
+			if (Mathf.Abs(distanceToPlayer) < interestRange) {
 				// Clears the timer so that idle flipping restarts as soon as the player leaves.
 				nextFlipTime = -1f;
 				Vector3 moveScale = Vector3.one;
-				if (goodness < 0f) {
+				if (distanceToPlayer < 0f) {
 					moveScale.x *= -1f;
 				}
-				if (Mathf.Abs(goodness) < fullInterestRange) {
+				if (Mathf.Abs(distanceToPlayer) < fullInterestRange) {
 					transform.localScale = moveScale;
 					flip.localScale = Vector3.one;
 				} else {

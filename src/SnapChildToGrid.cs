@@ -3,7 +3,7 @@ using UnityEngine;
 [ExecuteInEditMode]
 public class SnapChildToGrid : MonoBehaviour
 {
-    const float pixelsPerUnit = .0625f;
+    const float unitsPerPixel = .0625f;
 
     Vector3 roundedPosition;
 
@@ -20,7 +20,7 @@ public class SnapChildToGrid : MonoBehaviour
         {
             // Snaps again only once the parent drifts more than 0.0625 units from the last snapped
             // spot.
-            if (Vector3.Distance(roundedPosition, transform.parent.position) > pixelsPerUnit)
+            if (Vector3.Distance(roundedPosition, transform.parent.position) > unitsPerPixel)
             {
                 roundedPosition = transform.parent.position.Snap();
             }
