@@ -48,8 +48,7 @@ public class AudioHandler : Singleton<AudioHandler>{
 			set {
 				// Only this setter clamps to 0..1. The field and the constructors take the value
 				// as given.
-				value = Mathf.Clamp01(value);
-				volume = value;
+				volume = Mathf.Clamp01(value);
 			}
 		}
 		public float VolumeModified {

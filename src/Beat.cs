@@ -109,8 +109,7 @@ public class Beat : MonoBehaviour {
 	/// </summary>
 	public int GetBeatSampleTime(AudioSource source){
 		if(!source.isPlaying) { return 0; }
-		int timeSamples = source.timeSamples;
-		return Com.Loop(timeSamples - MusicUtil.edgeBufferSamples, MusicUtil.beatSamples);
+		return Com.Loop(source.timeSamples - MusicUtil.edgeBufferSamples, MusicUtil.beatSamples);
 
 	}
 }

@@ -95,7 +95,7 @@ public class CameraController : MonoBehaviour {
             if (instance == null) {
                 GameObject camera = GameObject.FindWithTag("Player Camera");
                 if (camera != null) {
-                    instance = GameObject.FindWithTag("Player Camera").GetComponent<CameraController>();
+                    instance = camera.GetComponent<CameraController>();
                 }
             }
             return instance;

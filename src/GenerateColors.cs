@@ -108,7 +108,6 @@ public class GenerateColors : MonoBehaviour
                 currentHue = hues[(int)y];
                 brightness = brightnesses[(int)x];
 
-                scale = brightness;
                 color = Color.HSVToRGB(currentHue, 1f, 1f);
                 float[] random = ColorToFloats(color);
                 Normalize(ref random);
@@ -212,11 +211,10 @@ public class GenerateColors : MonoBehaviour
                 {
                     virtualColor = color.negative;
 
-                    float sub = 1f;
                     // Blend fraction in linear light, from the current luminance up to white's
                     // luminance of 1. For example, current 0.5 and target 0.75 give a blend of 0.5
                     // toward white.
-                    sub = Mathf.InverseLerp(gray_gamma(color), gray_gamma((VirtualColor)Color.white), inv_gam_sRGB(brightness));
+                    float sub = Mathf.InverseLerp(gray_gamma(color), gray_gamma((VirtualColor)Color.white), inv_gam_sRGB(brightness));
 
                     for (int i = 0; i < 3; ++i)
                     {

@@ -106,8 +106,7 @@ public class LevelManager : Manager<LevelManager>
     public static void ChangeBackground(int index) {
         if (backgroundIndex != index) {
             if (backgroundIndex != -1) {
-                var bg = Backgrounds[backgroundIndex];
-                bg.SetActive(false);
+                Backgrounds[backgroundIndex].SetActive(false);
             }
 
             if (index != -1)
