@@ -16,21 +16,21 @@ public class DebugMusicText : MonoBehaviour {
 	void Update () {
 
 		// Default target is the next module, wrapping from last to first.
-		int changeBy = (manager.moduleIndex+1) % manager.modules.Length;
+		int changeTo = (manager.moduleIndex+1) % manager.modules.Length;
 		if(Input.GetKey(KeyCode.RightShift) || Input.GetKey(KeyCode.LeftShift) ){
 			// In C# the remainder keeps the sign of the dividend. From index 0 with 5 modules this
 			// gives -1, so it is lifted to 4.
-			changeBy = (manager.moduleIndex-1) % manager.modules.Length;
-			if(changeBy < 0) { changeBy+=manager.modules.Length;}
+			changeTo = (manager.moduleIndex-1) % manager.modules.Length;
+			if(changeTo < 0) { changeTo+=manager.modules.Length;}
 		}
 		if(Input.GetKeyDown(KeyCode.Space)) {
 			// Space goes through the Normal exit, so the change waits for a breakpoint. Return
 			// swaps at once and keeps position.
-			manager.ScheduleModuleChange(changeBy);
+			manager.ScheduleModuleChange(changeTo);
 		}
 
 		if(Input.GetKeyDown(KeyCode.Return)) {
-			manager.ScheduleModuleChange(changeBy, MusicManager.MusicModuleExitBehavior.ImmediateSynced);
+			manager.ScheduleModuleChange(changeTo, MusicManager.MusicModuleExitBehavior.ImmediateSynced);
 		}
 
 		if(Input.GetKeyDown(KeyCode.Alpha1)) {

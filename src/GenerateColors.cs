@@ -109,19 +109,19 @@ public class GenerateColors : MonoBehaviour
                 brightness = brightnesses[(int)x];
 
                 color = Color.HSVToRGB(currentHue, 1f, 1f);
-                float[] random = ColorToFloats(color);
-                Normalize(ref random);
+                float[] direction = ColorToFloats(color);
+                Normalize(ref direction);
 
                 // The colour starts black, so this is the amount of the hue direction needed to
                 // reach the target.
-                scale = (brightness - Brightness(colorFloats)) / Brightness(random);
+                scale = (brightness - Brightness(colorFloats)) / Brightness(direction);
                 
                 // Caps the step so that no channel passes 1 in a single pass.
                 for (int i = 0; i < colorDim; ++i)
                 {
-                    if (random[i]*scale > 1f)
+                    if (direction[i]*scale > 1f)
                     { 
-                        scale = 1f / random[i];
+                        scale = 1f / direction[i];
                     }
                 }
                 
@@ -137,32 +137,32 @@ public class GenerateColors : MonoBehaviour
                     {
                         if(colorFloats[i] < 1f)
                         { 
-                            colorFloats[i] += random[i]*scale;
+                            colorFloats[i] += direction[i]*scale;
                             if(colorFloats[i] >= 1f)
                             {
                                 colorFloats[i] = 1f;
                                 // -1 marks a full channel. Normalize and Brightness skip
                                 // non-positive entries, so this channel gets no further share.
-                                random[i] = -1f;
+                                direction[i] = -1f;
                             }
                             else
                             {
                                 // The remaining headroom becomes the next direction. For example,
                                 // 0.4 gives 0.6.
-                                random[i] = 1f - colorFloats[i];
+                                direction[i] = 1f - colorFloats[i];
                             }
                         }
                     }
 
                     // This returns false once every channel is full, which ends the loop.
-                    if(Normalize(ref random))
+                    if(Normalize(ref direction))
                     { 
-                        scale = (brightness - Brightness(colorFloats)) / Brightness(random);
+                        scale = (brightness - Brightness(colorFloats)) / Brightness(direction);
                         for (int i = 0; i < colorDim; ++i)
                         {
-                            if (random[i] > 0f && random[i] * scale > 1f)
+                            if (direction[i] > 0f && direction[i] * scale > 1f)
                             { 
-                                scale = 1f / random[i];
+                                scale = 1f / direction[i];
                             }
                         }
                     }
